@@ -1,0 +1,34 @@
+using UnityEngine;
+using FMath;
+
+public class CapsuleComponent : ColliderComponent {
+
+    public Vector3 center;
+    public float radius;
+
+    private void OnDrawGizmos()
+    {
+        // A radius of zero or less draws nothing.
+        if (radius <= 0f || !drawCollider)
+        {
+            return;
+        }
+        Gizmos.color = Color.cyan;
+        Vector3 centerPos = new Vector3(center.x, 0, center.y) + transform.position;
+        Gizmos.DrawWireSphere(centerPos, radius);
+
+    }
+
+    /// <summary>
+    /// Builds a sphere, not a capsule, at the object position offset by center, with radius
+    /// converted to fixed point.
+    /// </summary>
+    public override DCollider RequireCollider()
+    {
+        Vector3 pos = transform.position;
+        Vector3F center = pos + this.center;
+        Fix32 radius = this.radius;
+        return new DSphereCollider(center, radius, isTrigger, isDebug);
+    }
+
+}

@@ -1,0 +1,48 @@
+/// <summary>
+/// None is 0; members are numbered by position, so inserting an event renumbers every event after
+/// it.
+/// </summary>
+public enum PlayerActionEvent
+{
+	None,
+	DoPendingLeft,
+	DoPendingRight,
+	DoPendingGuardLeft,
+	DoPendingGuardRight,
+	DoPendingFake,
+	DoPendingRaiseHand,
+	DoPendingBlock,
+	DoPendingSteal,
+	DoIdle,
+	DoChangeToAttacker,
+	DoChangeToDefender,
+	DoWaitingChangeToAttcker,
+	DoWaitingChangeToDefender,
+	DoRaiseHand,
+	DoReadyToShoot,
+	DoShoot,
+	DoBlocked,
+	DoStealed,
+	DoLeft,
+	DoRight,
+	DoFake,
+	DoGoal,
+	DoMiss,
+	DoDunk,
+	DoDunked,
+	DoRange,
+	DoBeginRange,
+	DoBlock,
+	DoSteal,
+	DoStealingFinish,
+	DoGuardLeft,
+	DoGuardRight,
+	DoGoaled,
+	DoMissed,
+	DoBlockSuccess,
+	DoBlockFail,
+	DoStealSuccess,
+	DoStealFail,
+	DoAttacker_Timeout,
+	DoDefender_Timeouted
+}
