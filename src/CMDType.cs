@@ -10,5 +10,6 @@ public enum CMDType
 	Right,
 	DoubleTap,
 	Range,
-	BeginRange
+	BeginRange,
+	None = NoAction
 }

@@ -21,3 +21,7 @@ public class InvokeData
 	public int repeatFrameAt;
 	public bool isCancel;
 }
+
+public class CustomBehaviour : MonoBehaviour
+{
+}

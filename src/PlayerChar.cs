@@ -8,5 +8,6 @@ public enum PlayerChar
 	Defender,
 	Defender_postup,
 	Shooter,
-	Trainer
+	Trainer,
+	None
 }

@@ -5,5 +5,6 @@ public enum PlayerRole
 {
 	MainPlayer,
 	RemotePlayer,
-	None
+	None,
+	PlayerRole_Home
 }

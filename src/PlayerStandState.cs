@@ -5,5 +5,6 @@ public enum PlayerStandState
 {
 	Middle,
 	Left,
-	Right
+	Right,
+	None
 }

@@ -28,14 +28,14 @@ public class PlayerStaticData : MonoBehaviour
     public int Quality3 = 30;
     public int Quality4 = 40;
 
-    public SerializableVector3F OffsetF2;
-    public SerializableVector3F OffsetF3;
+    public SerializableVector3F OffsetF2 = new SerializableVector3F { x = new SerializableFix32(1.5f), y = new SerializableFix32(0.5f), z = new SerializableFix32(1.5f) };
+    public SerializableVector3F OffsetF3 = new SerializableVector3F { x = new SerializableFix32(1.5f), y = new SerializableFix32(0.5f), z = new SerializableFix32(1.6f) };
 
     public Vector3 Offset2 = new Vector3(1.5f, 0.5f, 1.5f);
     public Vector3 Offset3 = new Vector3(1.5f, 0.5f, 1.6f);
 
-    public SerializableVector3F BallInitPosF;
-    public SerializableVector3F BallHookInitPosF;
+    public SerializableVector3F BallInitPosF = new SerializableVector3F { x = new SerializableFix32(0f), y = new SerializableFix32(2.53f), z = new SerializableFix32(0.57f) };
+    public SerializableVector3F BallHookInitPosF = new SerializableVector3F { x = new SerializableFix32(0.3f), y = new SerializableFix32(2.7f), z = new SerializableFix32(-0.4f) };
 
     public Vector3 BallInitPos = new Vector3(0f, 2.53f, 0.57f);
     public Vector3 BallHookInitPos = new Vector3(0.3f, 2.7f, -0.4f);

@@ -7,5 +7,6 @@ public enum ShootState
 	Net,
 	BankShot,
 	NormalShot,
-	Miss
+	Miss,
+	Close
 }

@@ -1,16 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-public enum TestMode
-{
-    // 无
-    None,
-    // 乒乓球模式
-    Pingpong,
-    // 乒乓球模式(显示界面)
-    PingpongScreen
-
-}
 public class TestData : MonoBehaviour
 {
     // 单体

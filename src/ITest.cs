@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty marker interface of the test model Fuckee.
+/// </summary>
+public interface ITest
+{
+}

@@ -1,0 +1,75 @@
+using FMath;
+using UnityEngine;
+using Xunit;
+
+public class PhysicsTests
+{
+	// Counts the goal callbacks that reach the Check object.
+	class CheckProbe : InfoComponent
+	{
+		public int Goals;
+		public override void OnDCollisionEnter(DBody body) { }
+		public override void OnDTriggerEnter(DBody body) { Goals++; }
+	}
+
+	static readonly Vector3F from = new Vector3F(0, 2, 5);
+	static readonly Fix32 t = Fix32.Create(11, 10);
+
+	static GameObject Body<T>(string name, float x, float y, float z, bool trigger) where T : ColliderComponent
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = new Vector3(x, y, z);
+		go.AddComponent<T>().isTrigger = trigger;
+		go.AddComponent<DBodyComponent>();
+		return go;
+	}
+
+	// The hoop as the scene has it: Board behind a ring of rim spheres, the Check trigger just
+	// under the ring, and the floor Groud; a ball with BallManager 5 m in front.
+	static BallManager Hoop()
+	{
+		Host.Reset();
+		new GameObject("LockStep").AddComponent<LockStepManager>();
+		Body<Box3DComponent>("Board", 0, 3.35f, -0.4f, false).GetComponent<Box3DComponent>().Scale = new Vector3(1.8f, 1.05f, 0.05f);
+		Body<Box3DComponent>("Check", 0, 2.9f, 0, true).GetComponent<Box3DComponent>().Scale = new Vector3(0.2f, 0.1f, 0.2f);
+		Body<Box3DComponent>("Groud", 0, -0.05f, 0, false).GetComponent<Box3DComponent>().Scale = new Vector3(30, 0.1f, 30);
+		for (int i = 0; i < 8; i++) {
+			double a = i * System.Math.PI / 4;
+			Body<SphereComponent>("Sphere_" + i, (float)(0.23 * System.Math.Cos(a)), 3.05f, (float)(0.23 * System.Math.Sin(a)), false).GetComponent<SphereComponent>().radius = 0.02f;
+		}
+		GameObject ball = new GameObject("Ball");
+		ball.SetActive(false);
+		ball.AddComponent<SphereComponent>().radius = 0.12f;
+		ball.AddComponent<DBodyComponent>();
+		BallManager bm = ball.AddComponent<BallManager>();
+		bm.fire = new GameObject("fire");
+		bm.DunkFly = new GameObject("DunkFly");
+		ball.SetActive(true);
+		Host.Step(0.02f);
+		return bm;
+	}
+
+	[Theory]
+	[InlineData(0f, 3.05f, 0f, ShootState.Net)]
+	[InlineData(1f, 3.05f, 0f, ShootState.Miss)]
+	[InlineData(0f, 3.5f, -0.255f, ShootState.BankShot)]
+	public void SimulateJudgesTheShot(float x, float y, float z, ShootState expected)
+	{
+		Assert.Equal(expected, Hoop().Simulate(from, new Vector3(x, y, z), t));
+	}
+
+	[Fact]
+	public void GoalCallbackOnlyInLiveFlight()
+	{
+		BallManager bm = Hoop();
+		CheckProbe check = GameObject.Find("Check").AddComponent<CheckProbe>();
+		Vector3F basket = new Vector3F(0, 3.05f, 0);
+		Assert.Equal(ShootState.Net, bm.Simulate(from, basket, t));
+		Assert.Equal(0, check.Goals);
+		bm.Play(from, basket, t);
+		for (int i = 0; i < 80; i++) {
+			Host.Step(0.02f);
+		}
+		Assert.Equal(1, check.Goals);
+	}
+}
