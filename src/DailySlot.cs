@@ -1,4 +1,5 @@
 using UnityEngine;
+using UReact;
 using System.Linq;
 public enum SlotMode {
 	Free,Pay,NoNet,None

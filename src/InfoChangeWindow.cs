@@ -1,4 +1,5 @@
 using UnityEngine;
+using UReact;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;

@@ -170,7 +170,7 @@ public class MainPage : View
     {
         MusicManager.Instance.ClickButton();
 		ViewSwitcher.GetSwitcher("Change").Show("Rank", true, true);
-		Rank.Current.StartShow();
+		Rank.Current.StartShow(true);
     }
 
     public void ShowSale()
@@ -189,7 +189,7 @@ public class MainPage : View
 		else
 		{
 			Tail.Current.doShop();
-			Shop.Current.LimitPos();
+			Shop.Current.LimitPos(true);
 		}
 		// After the first click the sale button drops the flow atlas in JudgeLimit.
 		FirstClickOnsale = true;
@@ -274,7 +274,7 @@ public class MainPage : View
             if (UnityConnectJava.HaveGetServerTime && Gate_Limit)
             {
                 Tail.Current.doShop();
-                Shop.Current.LimitPos();
+                Shop.Current.LimitPos(true);
                 Gate_Limit = false;
                 SelfUIManager.Instance.HideWait();
             }
@@ -288,7 +288,7 @@ public class MainPage : View
                 // is opened without it, closing the wait overlay.
                 UnityConnectJava.HaveGetServerTime = false;
                 Tail.Current.doShop();
-                Shop.Current.LimitPos();
+                Shop.Current.LimitPos(true);
                 SelfUIManager.Instance.HideWait();
             }
         }

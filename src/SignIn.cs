@@ -282,7 +282,7 @@ public class SignIn : View {
 		{
 			LotteryContext.Instance.Coins.GetComponent<ParticleSystem>().Play ();
 			MusicManager.Instance.PlaySound("coin");
-			Head.Current.AddGold(Count,1);
+			Head.Current.AddGold(Count,1,string.Empty);
 			FlurryLogger.Instance.Gold_Out("Daily_Reward",Count);
 
 		}
@@ -290,7 +290,7 @@ public class SignIn : View {
 		{
 			LotteryContext.Instance.Diamonds.GetComponent<ParticleSystem>().Play();
 			MusicManager.Instance.PlaySound("coin");
-			Head.Current.AddDimond(Count,1);
+			Head.Current.AddDimond(Count,1,string.Empty);
 			FlurryLogger.Instance.Diamond_Out("Daily_Reward",Count);
 		}
 		else if(itemInfo.name.Contains("pack"))

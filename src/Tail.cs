@@ -397,7 +397,7 @@ public class Tail : View
 
 	public void hide()
 	{
-		AnimationContext.Instance.StartAnim4 (this);
+		AnimationContext.Instance.StartAnim4 (this, null);
 	}
 
 	public void SetRedPoint()
