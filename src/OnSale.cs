@@ -54,23 +54,34 @@ public class OnSale : ListItem
 	}
 
 	/// <summary>
-	/// Fills the rows with the offers of TID, in order, and starts the round of each timed offer
-	/// shown for the first time or again after its update hours.
+	/// Fills the rows with the offers of TID, in order.
 	/// </summary>
 	public void SetShowList(List<int> TID)
 	{
 		ShowList = TID;
 		var offers = StaticStore<Offer>.Load().Infos;
-		var data = ActiveStore.ASModel<GameData>.Repository.Where(e => e.UID == 0).First();
 		_string[] items = { Items1, Items2, Items3 };
 		_string[] prices = { Price1, Price2, Price3 };
 		for (int i = 0; i < TID.Count; i++) {
 			OfferPart o = offers[TID[i]];
 			items[i].Value = o.count_1 + " " + ItemName(o.offer_item_1) + " + " + o.count_2 + " " + ItemName(o.offer_item_2);
 			prices[i].Value = "$" + o.offer_price.ToString("0.00") + " (was $" + o.price.ToString("0.00") + ")";
-			if (o.time != -1 && UnityConnectJava.HaveGetServerTime && (ShowTime(data, TID[i]) == default(System.DateTime) || Hours(data, TID[i]) >= o.update)) {
-				Set(data, TID[i], "LimitShowTime", UnityConnectJava.Instance.GetServerTime());
-				Set(data, TID[i], "LimitBought", false);
+		}
+	}
+
+	/// <summary>
+	/// Runs after Shop has set the list: starts the round of each timed offer shown for the first
+	/// time, or again after its update hours.
+	/// </summary>
+	public override void OnViewEnabled()
+	{
+		base.OnViewEnabled();
+		var offers = StaticStore<Offer>.Load().Infos;
+		var data = ActiveStore.ASModel<GameData>.Repository.Where(e => e.UID == 0).First();
+		foreach (int k in ShowList) {
+			if (offers[k].time != -1 && UnityConnectJava.HaveGetServerTime && (ShowTime(data, k) == default(System.DateTime) || Hours(data, k) >= offers[k].update)) {
+				Set(data, k, "LimitShowTime", UnityConnectJava.Instance.GetServerTime());
+				Set(data, k, "LimitBought", false);
 			}
 		}
 		data.Save();
@@ -171,7 +182,7 @@ public class OnSale : ListItem
 	/// Sweeps the Flow anchor x offset from -1 to 3.2 over about 5 seconds, as the other shop pages
 	/// do.
 	/// </summary>
-	public IEnumerator DoFlow()
+	IEnumerator DoFlow()
 	{
 		float t = 0;
 		Flow.SetRunOnlyOnce(false);

@@ -206,7 +206,7 @@ public class PlayerManager : MonoBehaviour
 	// PAM.Attack_Idle()
 	public void Attack_Idle()
 	{
-		PAM.Attack_Idle();
+		PAM.Attack_Idle(null);
 	}
 
 	// PAM.Show_Idle()
@@ -243,7 +243,7 @@ public class PlayerManager : MonoBehaviour
 	/// </summary>
 	public void Show_Win()
 	{
-		PAM.Show_Win();
+		PAM.Show_Win(null, null);
 		// The hand ball stays hidden until the win animation calls back, then it is moved to the
 		// second parent and shown again.
 		BM.BallMeshManage(false);
@@ -259,7 +259,7 @@ public class PlayerManager : MonoBehaviour
 	/// </summary>
 	public void Show_Fail()
 	{
-		PAM.Show_Fail();
+		PAM.Show_Fail(null, null);
 		BM.BallMeshManage(false);
 		PAM.FailHandBall(delegate
 			{

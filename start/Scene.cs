@@ -53,7 +53,13 @@ public static class Scene {
 		bag.BagPartical = Go("BagPartical", bag.gameObject);
 		bag.BagPartical.AddComponent<ParticleEmitter>();
 		bag.FlyPoint = Go("FlyPoint", bag.gameObject);
-		RollAndRoll roll = Add<RollAndRoll>("RollAndRoll", lottery.SlotGO);
+		// The cards' flight speeds: each card flies for about a second.
+		bag.A = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1));
+		bag.v1 = 1;
+		bag.v2 = 1.2f;
+		bag.v3 = 1.4f;
+		bag.v4 = 1.6f;
+		RollAndRoll roll = Add<RollAndRoll>("RollAndRoll");
 		roll.slot = Go("slot", roll.gameObject);
 		Add<LotteryLogic>("LotteryLogic");
 		Add<LuckyResourcesPool>("LuckyResourcesPool").Load();
@@ -70,6 +76,8 @@ public static class Scene {
 		cards.CCC.AddComponent<ParticleSystem>();
 		cards.Camera = peopleCamera.GetComponent<Camera>();
 		SelfUIManager self = Serialize(ui.AddComponent<SelfUIManager>());
+		// The tutorial's overlay: a tap on it answers the steps that wait for a tap.
+		Add<NewPlayerTeach>("NewPlayerTeach", ui.FindChild("PanelRoot")).gameObject.AddComponent<BoxCollider>();
 		self.NoNet = Prefab("NoNetWindow");
 		Go("NoNet", self.NoNet);
 		self.NoNet.AddComponent<UIAnchor>();
@@ -105,7 +113,7 @@ public static class Scene {
 		CarAnimation cars = Add<CarAnimation>("CarAnimation");
 		cars.LeftCar = Go("LeftCar", cars.gameObject);
 		cars.RightCar = Go("RightCar", cars.gameObject);
-		Add<GestureManager>("GestureManager");
+		GestureManager gestures = Add<GestureManager>("GestureManager");
 		Add<ListenEscape>("ListenEscape");
 		Add<LockStepManager>("LockStepManager");
 		Add<PlayerMoveManager>("PlayerMoveManager");
@@ -113,7 +121,6 @@ public static class Scene {
 		Add<FSMLog>("FSMLog");
 		Add<TestEmotion>("TestEmotion");
 		Add<SkynetCoreTest>("SkynetCoreTest");
-		// TODO(left out: NewPlayerTeach) the tutorial object, once its class is in the build.
 
 		// The network: GameNetManager and its service share an object; the core, receiver and sender
 		// are its children, laid out as SkynetCoreTest.Gen does.
@@ -160,7 +167,7 @@ public static class Scene {
 		GameObject main = Go("Main Camera");
 		main.tag = "MainCamera";
 		main.transform.position = new Vector3(0, 3, -9);
-		main.AddComponent<Camera>();
+		gestures.GestureCamera = main.AddComponent<Camera>();
 		CameraManager cameraManager = Add<CameraManager>(main);
 		cameraManager.Base_Parent = Go("CameraBase");
 		MainCameraService paths = Add<MainCameraService>(Go("MainCameraService"));
@@ -190,14 +197,13 @@ public static class Scene {
 		OGContext og = Add<OGContext>("OG");
 		og.Name = "OG";
 		Add<LocalService>("LocalService");
-		Add<SceneManagerService>("SceneManagerService");
-		// TODO(left out: LightingMapManager) on the SceneManagerService object, once it is in the build.
-		Add<SingleGame>("SingleGameService").gameObject.AddComponent<SingleGameService>();
+		Add<LightingMapManager>(Add<SceneManagerService>("SceneManagerService").gameObject);
+		Add<SingleGameService>(Add<SingleGame>("SingleGameService").gameObject);
 		Add<DailyDataService>("DailyDataService");
 		Add<CheckGoalService>("CheckGoalService");
 		Add<CheckResetService>("CheckResetService");
 		Add<RoundService>("RoundService");
-		Add<NetAnimService>("NetAnimService").gameObject.AddComponent<Animation>();
+		Add<NetAnimService>("Net").gameObject.AddComponent<Animation>().AddClip(new AnimationClip { length = 1 }, "NetAnim");
 
 		// The two players; IsMain names their services before they wake.
 		PlayerAgent mainPlayer = Player("MainPlayer", true, parts, main);
@@ -205,6 +211,11 @@ public static class Scene {
 		cameraManager.Player = mainPlayer.gameObject;
 		loop.Agents.AddRange(new Agent[] { mainPlayer, remotePlayer, og, boardAgent });
 		Wake();
+		// The editor loads that read the active hierarchy.
+		foreach(PlayerAgent p in new[] { mainPlayer, remotePlayer }){
+			p.GetComponent<PlayerManager>().AM.Load();
+			p.GetComponent<PlayerManager>().Hoop.Load();
+		}
 	}
 
 	/// <summary>
@@ -215,7 +226,7 @@ public static class Scene {
 		GameObject go = Go(name);
 		Add<PlayerService>(go).IsMain = isMain;
 		PlayerManager pm = Add<PlayerManager>(go);
-		Add<HeadMove>(go);
+		HeadMove head = Add<HeadMove>(go);
 		PlayerAgent agent = Add<PlayerAgent>(go);
 		agent.Name = name;
 		agent.playRole = isMain ? PlayerRole.MainPlayer : PlayerRole.RemotePlayer;
@@ -225,7 +236,7 @@ public static class Scene {
 		pm.AM.source = parts;
 		pm.AM.BonesRoot = Go("Bip01", model);
 		GameObject hand = Go("Bip01 R Hand", pm.AM.BonesRoot);
-		pm.AM.Load();
+		head.MyHead = Go("Bip01 Head", pm.AM.BonesRoot);
 		pm.PAM = Add<PlayerAnimManager>(model);
 		pm.PAM.Load();
 
@@ -255,10 +266,9 @@ public static class Scene {
 		pm.Hoop.sources = parts;
 		for(int i = 1; i <= 3; i++){
 			Go("Ball_" + i, pm.Hoop.gameObject);
-			Go("Ball_" + i, pm.Hoop.gameObject.FindChild("Ball_" + i)).AddComponent<MeshRenderer>();
+			Go("mesh", pm.Hoop.gameObject.FindChild("Ball_" + i)).AddComponent<MeshRenderer>();
 			Go("pos_" + i, pm.Hoop.gameObject);
 		}
-		pm.Hoop.Load();
 		pm.StealedPartical = Go("StealedPartical", go);
 		GameObject points = Go(name + "Points");
 		pm.ShowPoint = Go("ShowPoint", points);
