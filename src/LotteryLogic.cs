@@ -313,7 +313,7 @@ public class LotteryLogic : MonoBehaviour
                 }
                 else if (ip.name.Contains("diamond"))
                 {
-                    Head.Current.AddDimond(GetItem[i].value, 2, string.Empty);
+                    Head.Current.AddDimond(GetItem[i].value, 3, string.Empty);
                     FlurryLogger.Instance.Diamond_Out("OpenPack", GetItem[i].value);
                 }
             }

@@ -11,7 +11,8 @@ using UReact;
 /// share an object with, the singletons, the two players with their balls, the hoop, the shooting
 /// spots, the cameras and lights, and the UI root built by UReact. Each object is made inactive and
 /// given its inspector values; Wake then activates them in the order they were made, as a scene load
-/// runs every Awake before the first frame's Starts.
+/// runs every Awake before the first frame's Starts. Do and Screen are the typed input and what the
+/// screen shows.
 /// </summary>
 public static class Scene {
 
@@ -62,7 +63,23 @@ public static class Scene {
 		RollAndRoll roll = Add<RollAndRoll>("RollAndRoll");
 		roll.slot = Go("slot", roll.gameObject);
 		Add<LotteryLogic>("LotteryLogic");
-		Add<LuckyResourcesPool>("LuckyResourcesPool").Load();
+		LuckyResourcesPool pool = Add<LuckyResourcesPool>("LuckyResourcesPool");
+		pool.Load();
+		// The bags lend their meshes to the pack; a card's label names its item and follows it.
+		bag.gameObject.AddComponent<MeshFilter>();
+		foreach(GameObject b in pool.Bags)
+			b.AddComponent<MeshFilter>();
+		foreach(GameObject info in pool.CardInfos){
+			info.AddComponent<UIAnchor>();
+			info.AddComponent<UIStretch>();
+			info.AddComponent<UIWidget>();
+			Go("Pic", info).AddComponent<UISprite>();
+			Go("Rank", info).AddComponent<UISprite>();
+			Go("Shining", info).AddComponent<UIWidget>();
+			Go("AddText", info).AddComponent<UILabel>();
+		}
+		lottery.Coins.AddComponent<ParticleSystem>();
+		lottery.Diamonds.AddComponent<ParticleSystem>();
 
 		// The UI root, with the services and managers that sit on it. Its dunk fire and click
 		// particle are under Game's Firebg and DunkLimitMove, where AfterReloadUI put them.
@@ -72,8 +89,10 @@ public static class Scene {
 		Serialize(ui.AddComponent<UIService>());
 		BuildCards cards = Serialize(ui.AddComponent<BuildCards>());
 		cards.CCC = Prefab("card");
-		cards.CCC.AddComponent<CardAnim>().Fire1 = Go("Fire1", cards.CCC);
-		cards.CCC.AddComponent<ParticleSystem>();
+		GameObject fire = Go("Fire1", cards.CCC);
+		fire.AddComponent<ParticleSystem>();
+		fire.AddComponent<Renderer>();
+		cards.CCC.AddComponent<CardAnim>().Fire1 = fire;
 		cards.Camera = peopleCamera.GetComponent<Camera>();
 		SelfUIManager self = Serialize(ui.AddComponent<SelfUIManager>());
 		// The tutorial's overlay: a tap on it answers the steps that wait for a tap.
@@ -88,6 +107,8 @@ public static class Scene {
 		self.ClickParticle = Go("ClickParticle", game.FindChild("DunkLimitMove"));
 		Add<AnimationContext>("AnimationContext");
 		Wake();
+		// The bag shows only while a pack is opened (LotteryContext.SetInView).
+		bag.gameObject.SetActive(false);
 
 		// The release preset, applied as the project did before a release build, with every view of
 		// the UI shown as the editor had them.
@@ -100,6 +121,9 @@ public static class Scene {
 		game.SetActive(true);
 		prep.AfterReloadUI();
 		game.SetActive(false);
+		// A touch picks the card under the finger; here each card is tapped by its own name.
+		foreach(GameObject c in cards.cards)
+			c.name = "card" + (c.GetComponent<CardAnim>().order + 1);
 
 		// Singletons.
 		Add<UnityConnectJava>("UnityConnectJava");
@@ -206,8 +230,8 @@ public static class Scene {
 		Add<NetAnimService>("Net").gameObject.AddComponent<Animation>().AddClip(new AnimationClip { length = 1 }, "NetAnim");
 
 		// The two players; IsMain names their services before they wake.
-		PlayerAgent mainPlayer = Player("MainPlayer", true, parts, main);
-		PlayerAgent remotePlayer = Player("RemotePlayer", false, parts, main);
+		PlayerAgent mainPlayer = Player("MainPlayer", true, parts);
+		PlayerAgent remotePlayer = Player("RemotePlayer", false, parts);
 		cameraManager.Player = mainPlayer.gameObject;
 		loop.Agents.AddRange(new Agent[] { mainPlayer, remotePlayer, og, boardAgent });
 		Wake();
@@ -222,7 +246,7 @@ public static class Scene {
 	/// A player: PlayerService, PlayerManager, HeadMove and PlayerAgent on one object, the avatar
 	/// with its bones, the ball in hand, the shadow, the ball rack, and the points it stands on.
 	/// </summary>
-	static PlayerAgent Player(string name, bool isMain, RolePartsManager parts, GameObject camera){
+	static PlayerAgent Player(string name, bool isMain, RolePartsManager parts){
 		GameObject go = Go(name);
 		Add<PlayerService>(go).IsMain = isMain;
 		PlayerManager pm = Add<PlayerManager>(go);
@@ -409,8 +433,8 @@ public static class Scene {
 
 	/// <summary>
 	/// One typed command, as the device's touch screen and keys give it: click NAME, doubleclick
-	/// NAME, drag NAME DX DY, key KEY, wait SECONDS, screen, quit. False while a wait still runs,
-	/// so the caller keeps the command for a later frame.
+	/// NAME, drag NAME DX DY, type NAME TEXT, key KEY, wait SECONDS, screen, quit. False while a
+	/// wait still runs, so the caller keeps the command for a later frame.
 	/// </summary>
 	public static bool Do(string line){
 		if(Time.realtimeSinceStartup < waitUntil)
@@ -421,8 +445,11 @@ public static class Scene {
 			case "click":
 			case "doubleclick":
 			case "drag":
+			case "type":
 				if(go == null)
 					Console.WriteLine("no active object " + w[1]);
+				else if(w[0] == "type")
+					go.GetComponent<UIInput>().value = line.Split(' ', 3)[2];
 				else if(w[0] != "drag")
 					UICamera.Notify(go, w[0] == "click" ? "OnClick" : "OnDoubleClick", null);
 				else{
@@ -444,7 +471,7 @@ public static class Scene {
 				Application.Quit();
 				break;
 			default:
-				Console.WriteLine("commands: click NAME, doubleclick NAME, drag NAME DX DY, key KEY, wait SECONDS, screen, quit");
+				Console.WriteLine("commands: click NAME, doubleclick NAME, drag NAME DX DY, type NAME TEXT, key KEY, wait SECONDS, screen, quit");
 				break;
 		}
 		return true;
@@ -452,7 +479,8 @@ public static class Scene {
 
 	/// <summary>
 	/// What the screen shows: each visible view outside or inside the switcher, the text of its
-	/// labels and its bound values, then the Head bar's coins and diamonds.
+	/// labels, the sprites its code set, its bound values, its child views that are hidden, then
+	/// the Head bar's coins and diamonds.
 	/// </summary>
 	public static string Screen(){
 		StringBuilder s = new StringBuilder();
@@ -467,11 +495,21 @@ public static class Scene {
 			foreach(UILabel l in t.GetComponentsInChildren<UILabel>())
 				if(l.text != "")
 					s.AppendLine("  " + l.name + ": " + l.text);
+			foreach(UISprite p in t.GetComponentsInChildren<UISprite>())
+				if(!string.IsNullOrEmpty(p.spriteName) && p.spriteName != p.GetComponent<Image>()?.Src)
+					s.AppendLine("  " + p.name + ": [" + p.spriteName + "]");
 			foreach(FieldInfo f in v.GetType().GetFields().Where(f => f.FieldType.Namespace == "UReact" && f.FieldType.GetProperty("Value") != null))
 				s.AppendLine("  " + f.Name + " = " + Value(v, f.Name));
+			foreach(FieldInfo f in v.GetType().GetFields().Where(f => typeof(View).IsAssignableFrom(f.FieldType)))
+				if(f.GetValue(v) is View c && !c.gameObject.activeSelf)
+					s.AppendLine("  " + f.Name + " hidden");
 			if(t.name == "Head")
 				head = v;
 		}
+		// What lies over the 3D scene: the item of each turned card.
+		foreach(Transform t in panel)
+			if(t.GetComponent<View>() == null && t.gameObject.activeInHierarchy && t.GetComponentInChildren<UILabel>() != null)
+				s.AppendLine("card " + t.name + ": " + string.Join(" ", t.GetComponentsInChildren<UIWidget>().Select(w => (w as UILabel)?.text ?? (w as UISprite)?.spriteName).Where(x => !string.IsNullOrEmpty(x))));
 		if(head != null)
 			s.AppendLine("coins " + Value(head, "gold") + ", diamonds " + Value(head, "cash"));
 		return s.ToString();

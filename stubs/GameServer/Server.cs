@@ -144,6 +144,7 @@ namespace GameServer {
 					req.init(data, offset);
 					lock(gate){
 						SprotoTypeBase rsp = Handle(p, req, header.session);
+						Ranked();
 						if(rsp != null && header.HasSession)
 							Reply(p, header.session, rsp);
 					}
@@ -307,13 +308,20 @@ namespace GameServer {
 		}
 
 		/// <summary>
-		/// Every account by cups, the best first with rank 0, padded with empty entries.
+		/// Every account by cups, the best first with rank 0: each user record carries its place.
 		/// </summary>
-		get_ranklist.response RankList(user self){
+		List<user> Ranked(){
 			List<user> all = accounts.Values.OrderByDescending(a => a.cup).ToList();
 			for(int i = 0; i < all.Count; i++)
 				all[i].rank = i;
-			List<user> users = all.Take(RankLength).ToList();
+			return all;
+		}
+
+		/// <summary>
+		/// The accounts by cups, padded with empty entries.
+		/// </summary>
+		get_ranklist.response RankList(user self){
+			List<user> users = Ranked().Take(RankLength).ToList();
 			while(users.Count < RankLength)
 				users.Add(new user { userid = 0, name = "Player", nation = "Default", cup = 0, rank = users.Count, battle_score_top = "0 - 0" });
 			return new get_ranklist.response { users = users, userinfo = self };

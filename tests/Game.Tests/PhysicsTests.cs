@@ -4,38 +4,47 @@ using Xunit;
 
 public class PhysicsTests
 {
-	// Counts the goal callbacks that reach the Check object.
-	class CheckProbe : InfoComponent
+	// The scene's CheckCollision, counting the goal callbacks it passes on.
+	class CheckProbe : CheckCollision
 	{
 		public int Goals;
-		public override void OnDCollisionEnter(DBody body) { }
-		public override void OnDTriggerEnter(DBody body) { Goals++; }
+		public override void OnDTriggerEnter(DBody body) { Goals++; base.OnDTriggerEnter(body); }
 	}
 
 	static readonly Vector3F from = new Vector3F(0, 2, 5);
+	static readonly Vector3F basket = new Vector3F(0, 3.05f, 0);
 	static readonly Fix32 t = Fix32.Create(11, 10);
 
-	static GameObject Body<T>(string name, float x, float y, float z, bool trigger) where T : ColliderComponent
+	static GameObject Box(string name, float y, float z, Vector3 scale, bool trigger)
 	{
 		GameObject go = new GameObject(name);
-		go.transform.position = new Vector3(x, y, z);
-		go.AddComponent<T>().isTrigger = trigger;
+		go.transform.position = new Vector3(0, y, z);
+		Box3DComponent box = go.AddComponent<Box3DComponent>();
+		box.Scale = scale;
+		box.isTrigger = trigger;
 		go.AddComponent<DBodyComponent>();
 		return go;
 	}
 
 	// The hoop as the scene has it: Board behind a ring of rim spheres, the Check trigger just
-	// under the ring, and the floor Groud; a ball with BallManager 5 m in front.
+	// under the ring, the floor Groud, and a ball with BallManager 5 m in front.
 	static BallManager Hoop()
 	{
 		Host.Reset();
 		new GameObject("LockStep").AddComponent<LockStepManager>();
-		Body<Box3DComponent>("Board", 0, 3.35f, -0.4f, false).GetComponent<Box3DComponent>().Scale = new Vector3(1.8f, 1.05f, 0.05f);
-		Body<Box3DComponent>("Check", 0, 2.9f, 0, true).GetComponent<Box3DComponent>().Scale = new Vector3(0.2f, 0.1f, 0.2f);
-		Body<Box3DComponent>("Groud", 0, -0.05f, 0, false).GetComponent<Box3DComponent>().Scale = new Vector3(30, 0.1f, 30);
+		Box("Board", 3.35f, -0.4f, new Vector3(1.8f, 1.05f, 0.05f), false).AddComponent<BackboardCollision>();
+		Box("Check", 2.9f, 0, new Vector3(0.2f, 0.1f, 0.2f), true).AddComponent<CheckProbe>();
+		Box("Groud", -0.05f, 0, new Vector3(30, 0.1f, 30), false);
+		GameObject hoop = new GameObject("Basketry");
+		hoop.AddComponent<BasketryCollision>();
 		for (int i = 0; i < 8; i++) {
 			double a = i * System.Math.PI / 4;
-			Body<SphereComponent>("Sphere_" + i, (float)(0.23 * System.Math.Cos(a)), 3.05f, (float)(0.23 * System.Math.Sin(a)), false).GetComponent<SphereComponent>().radius = 0.02f;
+			GameObject rim = new GameObject("Sphere_" + i);
+			rim.transform.parent = hoop.transform;
+			rim.transform.position = new Vector3((float)(0.23 * System.Math.Cos(a)), 3.05f, (float)(0.23 * System.Math.Sin(a)));
+			rim.AddComponent<SphereComponent>().radius = 0.02f;
+			rim.AddComponent<BasketryPartCollision>();
+			rim.AddComponent<DBodyComponent>();
 		}
 		GameObject ball = new GameObject("Ball");
 		ball.SetActive(false);
@@ -62,8 +71,7 @@ public class PhysicsTests
 	public void GoalCallbackOnlyInLiveFlight()
 	{
 		BallManager bm = Hoop();
-		CheckProbe check = GameObject.Find("Check").AddComponent<CheckProbe>();
-		Vector3F basket = new Vector3F(0, 3.05f, 0);
+		CheckProbe check = GameObject.Find("Check").GetComponent<CheckProbe>();
 		Assert.Equal(ShootState.Net, bm.Simulate(from, basket, t));
 		Assert.Equal(0, check.Goals);
 		bm.Play(from, basket, t);

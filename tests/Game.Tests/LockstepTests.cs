@@ -50,7 +50,7 @@ public class LockstepTests
 	// The part of the scene the lockstep uses: the services, the loop with "OG", "MainPlayer"
 	// (user 7) and "RemotePlayer" (0) and their spots, and a ball with nothing to hit, so every
 	// shot misses.
-	static void Scene()
+	static void Build()
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
 		Host.Reset();
@@ -85,6 +85,14 @@ public class LockstepTests
 		Host.Step(0.05f);
 	}
 
+	// The Game view's countdown, which every duel tick updates.
+	static void GameView()
+	{
+		Game.Current = new GameObject("Game").AddComponent<Game>();
+		Game.Current.GameCountdown = new UReact._string();
+		Game.Current.GameCountdownLabel = Game.Current.gameObject.AddComponent<Label>();
+	}
+
 	static Command Cmd(CMDType t, long id)
 	{
 		return new Command().AddArg1(0).AddArg2(0).AddType(t).AddPlayerID(id);
@@ -99,7 +107,7 @@ public class LockstepTests
 	[Fact]
 	public void LocalFramesReachAgentsInOrderWithNoActionFillers()
 	{
-		Scene();
+		Build();
 		var from = Skynet.From<FrameService>();
 		from.To<FrameService>(s => s.InitAgent("MainPlayer", GameMode.Shoot, PlayerChar.Shooter, GameType.Train));
 		from.To<FrameService>(s => s.InitAgent("RemotePlayer", GameMode.Shoot, PlayerChar.Shooter, GameType.Train));
@@ -128,7 +136,7 @@ public class LockstepTests
 	[Fact]
 	public void UpTakesShooterThroughItsShot()
 	{
-		Scene();
+		Build();
 		main.InitGame(GameMode.Shoot, PlayerChar.Shooter, GameType.Train);
 		Ticks(main, 1, CMDType.Up);
 		Assert.Equal(PlayerActionState.Missing, og.MainPlayer.State);
@@ -143,8 +151,8 @@ public class LockstepTests
 	[Fact]
 	public void DelayedEventFiresAfterItsTicksAndNotAfterReset()
 	{
-		Scene();
-		Game.Current = new GameObject("Game").AddComponent<Game>();
+		Build();
+		GameView();
 		main.InitGame(GameMode.Combat, PlayerChar.Attacker, GameType.Local_Battle);
 		Ticks(main, 1, CMDType.Down);
 		Ticks(main, 4);
@@ -175,8 +183,8 @@ public class LockstepTests
 	{
 		// Seed 1 draws a hit and seed 2 a miss for the steal value 20 (hit chance 80).
 		foreach (int seed in new[] { 1, 2 }) {
-			Scene();
-			Game.Current = new GameObject("Game").AddComponent<Game>();
+			Build();
+			GameView();
 			new GameObject("Teach").AddComponent<NewPlayerTeach>();
 			TestData.Instance.CloseNewTeach = true;
 			main.InitGame(GameMode.Combat, PlayerChar.Attacker, GameType.Local_Battle);

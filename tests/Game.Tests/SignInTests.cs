@@ -1,0 +1,58 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// J13: the daily sign-in shown after login to a player past the tutorial.
+/// </summary>
+public class SignInTests
+{
+	internal static GameData Data()
+	{
+		return ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0);
+	}
+
+	/// <summary>
+	/// A PlayerPrefs file whose saved tutorial step is the last (the tutorial finished).
+	/// </summary>
+	internal static string PastTutorial()
+	{
+		using (TestGame g = new TestGame(login: false))
+		{
+			Data().TeachStep = 29;
+			Data().Save();
+			return g.Prefs;
+		}
+	}
+
+	[Fact]
+	public void DayOneClaimedCreditsItsCoinsOnceADay()
+	{
+		TestGame g = new TestGame(prefs: PastTutorial());
+		Assert.True(g.Until(() => g.Screen.Contains("\nSignIn\n") && g.Screen.Contains("coins 1000"), 5), Data().TeachStep + " " + NewPlayerTeach.Instance.GetStep() + " " + UnityConnectJava.HaveGetServerTime + " " + ViewSwitcher.GetSwitcher("Change").CurrentViewId + g.Screen);
+		g.Do("click day1");
+		Assert.True(g.Until(() => g.Screen.Contains("coins 1300,"), 5), g.Screen);
+		Assert.Equal(1, Data().SignInTimes);
+		Assert.Equal(UnityConnectJava.Instance.GetServerDayTime(), Data().SignInTime);
+		g.Dispose();
+		using (TestGame again = new TestGame(g.Server, g.Prefs))
+		{
+			Assert.True(again.Until(() => again.Screen.Contains("coins 1300,"), 5), again.Screen);
+			Assert.DoesNotContain("SignIn", again.Screen);
+		}
+		g.Server.Stop();
+	}
+
+	[Fact]
+	public void ClaimForTheWrongDayIsIgnored()
+	{
+		using (TestGame g = new TestGame(prefs: PastTutorial()))
+		{
+			Assert.True(g.Until(() => g.Screen.Contains("\nSignIn\n") && g.Screen.Contains("coins 1000"), 5), Data().TeachStep + " " + NewPlayerTeach.Instance.GetStep() + " " + UnityConnectJava.HaveGetServerTime + " " + ViewSwitcher.GetSwitcher("Change").CurrentViewId + g.Screen);
+			g.Do("click day2");
+			g.Step(0.5f);
+			Assert.Equal(0, Data().SignInTimes);
+			Assert.Contains("\nSignIn\n", g.Screen);
+			Assert.Contains("coins 1000,", g.Screen);
+		}
+	}
+}
