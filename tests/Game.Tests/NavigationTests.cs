@@ -45,7 +45,7 @@ public class NavigationTests
 
 			g.Do("click BackToCareer");
 			g.Do("key Escape");
-			Assert.Equal("MainPage", change.CurrentViewId);
+			Assert.True(change.CurrentViewId == "MainPage", "DBG " + Tail.Current.Can_Touch + " " + typeof(Tail).GetField("anim_is_running", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.Public)?.GetValue(Tail.Current) + " " + SelfUIManager.Instance.IsWaiting + " " + NewPlayerTeach.Instance.IsInTeach() + " " + ListenEscape.Instance.Forbid + g.Screen);
 			g.Do("key Escape");
 			g.Do("click YesImage");
 			int frames = 0;

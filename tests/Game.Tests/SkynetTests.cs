@@ -35,6 +35,7 @@ public class SkynetTests
 	public void DemoServicesRunAsCommented()
 	{
 		Host.Reset();
+		_.Logging = true; // a release scene built by an earlier test turns the debug log off
 		var stdout = Console.Out;
 		var w = new StringWriter();
 		Console.SetOut(w);

@@ -1,0 +1,61 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// J8 and J9: a pack bought with coins in the shop, its bag and cards opened; a pack too dear.
+/// </summary>
+public class ShopTests
+{
+	static int Owned()
+	{
+		return ActiveStore.ASModel<OwnThingsInfo>.Repository.Count;
+	}
+
+	static TestGame InShop()
+	{
+		TestGame g = new TestGame();
+		g.Do("click HomePageBtm5");
+		Assert.True(g.Until(() => g.Screen.Contains("\nShop\n"), 5), g.Screen);
+		return g;
+	}
+
+	[Fact]
+	public void PackBoughtOpensIntoFourItemsOwnedOrCredited()
+	{
+		using (TestGame g = InShop())
+		{
+			int owned = Owned();
+			g.Do("click pack_01");
+			Assert.True(g.Until(() => g.Screen.Contains("\nBoosters\n"), 5), g.Screen);
+			g.Do("click Pack");
+			g.Step(2.5f);
+			for (int i = 1; i <= 4; i++)
+				g.Do("click card" + i);
+			Assert.True(g.Until(() => g.Screen.Split("\ncard ").Length == 5 && BuyPack.IsShowingPack == false, 5), g.Screen);
+			var items = LotteryLogic.Instance.GetItem.Select(r => (r, StaticStore<ItemInfo>.Load().Infos.Single(e => e.id == int.Parse(r.id)))).ToList();
+			int coins = items.Where(x => x.Item2.name.Contains("coin")).Sum(x => x.r.value);
+			int diamonds = items.Where(x => x.Item2.name.Contains("diamond")).Sum(x => x.r.value);
+			Assert.True(coins > 0);
+			Assert.True(g.Until(() => g.Screen.Contains("coins " + coins + ", diamonds " + (10 + diamonds)), 5), g.Screen);
+			Assert.Equal(owned + items.Count(x => x.Item2.clazz != "money"), Owned());
+			Assert.Contains("AgainMoney = 800", g.Screen);
+		}
+	}
+
+	[Fact]
+	public void PackTooDearIsRefusedAndChangesNothing()
+	{
+		using (TestGame g = InShop())
+		{
+			int owned = Owned();
+			float scroll = Shop.Current.ShopList.transform.localPosition.y;
+			g.Do("click pack_02");
+			g.Step(1.5f);
+			Assert.Contains("\nShop\n", g.Screen);
+			Assert.Contains("coins 1000, diamonds 10", g.Screen);
+			Assert.Equal(10, ActiveStore.ASModel<UserInfo>.Repository.Single(e => e.UID == 0).diamond);
+			Assert.Equal(owned, Owned());
+			Assert.NotEqual(scroll, Shop.Current.ShopList.transform.localPosition.y);
+		}
+	}
+}
