@@ -273,10 +273,10 @@ public class GameContextService : SkynetService {
 	}
 
 	/// <summary>
-	/// Single-player free shooting. gc.shootForce is used as it stands, and fake_shoot is not
-	/// changed here.
+	/// Single-player free shooting. gc.shootForce is used as it stands.
 	/// </summary>
 	public IEnumerator Practice(){
+		fake_shoot = true;
 		gc.gameType = GameType.Shoot_1;
 		To<FrameService>(actor=>actor.SetUserID("MainPlayer", gc.UserID));
 		To<FrameService>(actor=>actor.SetP("MainPlayer", gc.P1));

@@ -28,7 +28,7 @@ public class LoginTests
 			id = Stored().userid;
 			Assert.NotEqual("01", id);
 			Assert.Contains("NameLabel: Player\n  CupNum: 0", g.Screen);
-			Assert.Equal("Default", MainPage.Current.Flag.GetComponent<UISprite>().spriteName);
+			Assert.Contains("Flag: [Default]", g.Screen);
 		}
 		using (TestGame again = new TestGame(server, prefs))
 		{

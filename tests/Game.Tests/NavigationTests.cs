@@ -22,8 +22,8 @@ public class NavigationTests
 				new[] { "ToAddGold", "Shop" }, new[] { "HomePageBtm3", "MainPage" }, new[] { "ToAddDiamond", "Shop" }, new[] { "HomePageBtm3", "MainPage" } })
 			{
 				g.Do("click " + tab[0]);
-				Assert.True(g.Until(() => change.CurrentViewId == tab[1], 3), tab[0]);
-				g.Step(1);
+				Assert.True(g.Until(() => change.CurrentViewId == tab[1], 3, false), tab[0]);
+				g.Step(1, false);
 			}
 			g.Do("click MoreGameBtm");
 			g.Do("key Escape");
@@ -32,10 +32,11 @@ public class NavigationTests
 			Assert.DoesNotContain("GameExit", g.Screen);
 
 			g.Do("click HomePageBtm1");
+			g.Step(1, false);
 			g.Do("click EnterShoot");
 			g.Do("click CareerBeginWindow");
 			Skynet.From<SingleGameService>().To<GameContextService>(s => s.EndCareer(true));
-			Assert.True(g.Until(() => g.Screen.Contains("\nRate\n"), 6), g.Screen);
+			Assert.True(g.Until(() => g.Screen.Contains("\nRate\n"), 6, false), g.Screen);
 			g.Do("click RateUs");
 			g.Do("click RateBack");
 			Assert.Contains("\nCareerEndWindow\n", g.Screen);
@@ -45,7 +46,7 @@ public class NavigationTests
 
 			g.Do("click BackToCareer");
 			g.Do("key Escape");
-			Assert.True(change.CurrentViewId == "MainPage", "DBG " + Tail.Current.Can_Touch + " " + typeof(Tail).GetField("anim_is_running", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.Public)?.GetValue(Tail.Current) + " " + SelfUIManager.Instance.IsWaiting + " " + NewPlayerTeach.Instance.IsInTeach() + " " + ListenEscape.Instance.Forbid + g.Screen);
+			Assert.Equal("MainPage", change.CurrentViewId);
 			g.Do("key Escape");
 			g.Do("click YesImage");
 			int frames = 0;

@@ -28,6 +28,7 @@ public class SignInTests
 	public void DayOneClaimedCreditsItsCoinsOnceADay()
 	{
 		TestGame g = new TestGame(prefs: PastTutorial());
+		System.IO.File.AppendAllText("/tmp/job27/dbg.txt", "first ok\n");
 		Assert.True(g.Until(() => g.Screen.Contains("\nSignIn\n") && g.Screen.Contains("coins 1000"), 5), Data().TeachStep + " " + NewPlayerTeach.Instance.GetStep() + " " + UnityConnectJava.HaveGetServerTime + " " + ViewSwitcher.GetSwitcher("Change").CurrentViewId + g.Screen);
 		g.Do("click day1");
 		Assert.True(g.Until(() => g.Screen.Contains("coins 1300,"), 5), g.Screen);
