@@ -333,13 +333,13 @@ public class Career : View
             if (c == null)
                 return;
             // Group 0 means no series assigned: move to the next group number and wrap to 101 once
-            // past the highest group in the 1xx range. Group1 starts at 0, so the first pick is 1
-            // and goes past Max to wrap to 101.
+            // past the highest group in the 1xx range. Group1 starts at 0 after a restart, so the
+            // first pick is below 101 and wraps to 101 too.
             if (c.Group == 0)
             {
                 var Max = Levels.Infos.Where(e => e.group / 100 == 1).Select(e1 => e1.group).Max();
                 Group1 ++;
-                if (Group1 > Max)
+                if (Group1 > Max || Group1 < 101)
                     Group1 = 101;
                 Li = Levels.Infos.Where(e => e.group == Group1).ToList();
                 c.Group = Group1;
@@ -374,7 +374,7 @@ public class Career : View
                 // Same as card 1, but for the 2xx range, wrapping to 201.
                 var Max = Levels.Infos.Where(e => e.group / 100 == 2).Select(e1 => e1.group).Max();
                 Group2++;
-                if (Group2 > Max)
+                if (Group2 > Max || Group2 < 201)
                     Group2 = 201;
                 Li = Levels.Infos.Where(e => e.group == Group2).ToList();
                 c.Group = Group2;

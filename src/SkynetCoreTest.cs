@@ -42,6 +42,7 @@ public class SkynetCoreTest : MonoBehaviour {
 			core.sender = GenSkynetSender(net.gameObject);
 
 			net.core = core;
+			net.gameObject.SetActive(true);
 
 			nets.Add(net);
 		}
@@ -186,6 +187,7 @@ public class SkynetCoreTest : MonoBehaviour {
 	public GameNetManager GenGameNetManager(int i){
 		GameObject go = new GameObject();
 		go.name = "GameNetManager_" + i;
+		go.SetActive(false);
 		go.AddComponent<GameNetManager>();
 		// Returns the component that AddComponent just attached.
 		return go.GetComponent<GameNetManager>();

@@ -72,6 +72,8 @@ public class Tail : View
     public override void OnViewEnabled()
     {
         base.OnViewEnabled();
+        // Hiding the bar mid-slide stops anim before it clears the flag, which would lock the tabs.
+        anim_is_running = false;
         SetRedPoint();
         Init();
     }

@@ -152,6 +152,11 @@ public class UnityConnectJava : MonoBehaviour
                 //出现新任务提示
                 Mission.Current.InMissionPage();
             }
+            else if (Mission.Current)
+            {
+                // Left to the page's next visit, the reset would wipe what was counted until then.
+                Mission.Current.SetNewDay();
+            }
             if (TestData.Instance)
             {
                 if (!TestData.Instance.Computer)

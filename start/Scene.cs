@@ -44,6 +44,7 @@ public static class Scene {
 			Go("CardPoint" + i, Go("CardPoints")).tag = "CardPoints";
 		LotteryContext lottery = Add<LotteryContext>("LotteryContext");
 		lottery.SlotGO = Go("Slot", lottery.gameObject);
+		Add<SlotShining>("SlotShining", lottery.SlotGO);
 		lottery.UIPeopleCamera = peopleCamera;
 		lottery.Coins = Go("Coins", lottery.gameObject);
 		lottery.Diamonds = Go("Diamonds", lottery.gameObject);
@@ -140,7 +141,12 @@ public static class Scene {
 		GestureManager gestures = Add<GestureManager>("GestureManager");
 		Add<ListenEscape>("ListenEscape");
 		Add<LockStepManager>("LockStepManager");
-		Add<PlayerMoveManager>("PlayerMoveManager");
+		GameObject movers = Add<PlayerMoveManager>("PlayerMoveManager").gameObject;
+		// Its movers, <role>_<clip> (attack and guard twice, _1 and _2), each playing its clip.
+		foreach(string role in new[] { "MainPlayer", "RemotePlayer" })
+			foreach(AnimationClip clip in Resources.LoadAll("RoleAnims", typeof(AnimationClip)).Cast<AnimationClip>().Where(c => c.name.EndsWith("_move")))
+				foreach(string n in clip.name.StartsWith("postup") ? new[] { "" } : new[] { "_1", "_2" })
+					Go(role + "_" + clip.name + n, movers).AddComponent<Animation>().AddClip(clip, clip.name);
 		Add<PlayerMoveManager2>("PlayerMoveManager2");
 		Add<FSMLog>("FSMLog");
 		Add<TestEmotion>("TestEmotion");
@@ -304,12 +310,15 @@ public static class Scene {
 	}
 
 	/// <summary>
-	/// A spot root whose children are named after the ShootPoint members, each facing the hoop.
+	/// A spot root whose children are named after the ShootPoint members, each facing the hoop:
+	/// inside the three-point line on an arc, then outside it, as PlayerAgent counts threes (spots
+	/// above 1 in the shooting duels' *_Shoot roots, above 4 elsewhere).
 	/// </summary>
 	static GameObject Spots(string name){
 		GameObject root = Go(name);
+		int near = name.EndsWith("_Shoot") ? 2 : 5;
 		foreach(ShootPoint sp in Enum.GetValues(typeof(ShootPoint))){
-			float a = -60 + (int)sp * 120f / 9, d = (int)sp % 2 == 0 ? 4.5f : 7;
+			float a = -60 + (int)sp % near * 120f / (near - 1), d = (int)sp < near ? 4.5f : 7;
 			Point(sp.ToString(), root, new Vector3(-MathF.Sin(a * MathF.PI / 180) * d, 0, -MathF.Cos(a * MathF.PI / 180) * d), a);
 		}
 		return root;

@@ -5,8 +5,8 @@ using Xunit;
 using GameServer = server::GameServer.Server;
 
 /// <summary>
-/// J1: the start logs in, shows the account, keeps the link and logs in again after the server
-/// comes back.
+/// J1: the scene the start builds reaches MainPage with no exception, logs in, shows the account,
+/// keeps the link and logs in again after the server comes back.
 /// </summary>
 public class LoginTests
 {
@@ -29,6 +29,8 @@ public class LoginTests
 			Assert.NotEqual("01", id);
 			Assert.Contains("NameLabel: Player\n  CupNum: 0", g.Screen);
 			Assert.Contains("Flag: [Default]", g.Screen);
+			Assert.Contains("\nMainPage\n", "\n" + g.Screen);
+			Assert.DoesNotContain("Exception", g.Log.ToString());
 		}
 		using (TestGame again = new TestGame(server, prefs))
 		{

@@ -13,6 +13,7 @@ public class NavigationTests
 	[Fact]
 	public void TabsBackKeyRateAndGameExitYesEndsTheProgram()
 	{
+		UnityPlayer.activity = new UnityPlayerActivity();
 		using (TestGame g = new TestGame())
 		{
 			ViewSwitcher change = ViewSwitcher.GetSwitcher("Change");
@@ -32,7 +33,6 @@ public class NavigationTests
 			Assert.DoesNotContain("GameExit", g.Screen);
 
 			g.Do("click HomePageBtm1");
-			g.Step(1, false);
 			g.Do("click EnterShoot");
 			g.Do("click CareerBeginWindow");
 			Skynet.From<SingleGameService>().To<GameContextService>(s => s.EndCareer(true));
@@ -45,6 +45,7 @@ public class NavigationTests
 			Assert.Equal(new[] { "MoreGames", "Rate" }, UnityPlayer.activity.Calls.Where(c => c == "MoreGames" || c == "Rate"));
 
 			g.Do("click BackToCareer");
+			g.Step(1, false);
 			g.Do("key Escape");
 			Assert.Equal("MainPage", change.CurrentViewId);
 			g.Do("key Escape");

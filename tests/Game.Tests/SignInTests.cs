@@ -1,5 +1,8 @@
+extern alias server;
 using System.Linq;
+using System.Reflection;
 using Xunit;
+using GameServer = server::GameServer.Server;
 
 /// <summary>
 /// J13: the daily sign-in shown after login to a player past the tutorial.
@@ -12,6 +15,15 @@ public class SignInTests
 	}
 
 	/// <summary>
+	/// The prefs for a new run of the program: SignIn's once-a-session flag cleared.
+	/// </summary>
+	static string NewRun(string prefs)
+	{
+		typeof(SignIn).GetField("Have_Show", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		return prefs;
+	}
+
+	/// <summary>
 	/// A PlayerPrefs file whose saved tutorial step is the last (the tutorial finished).
 	/// </summary>
 	internal static string PastTutorial()
@@ -20,27 +32,27 @@ public class SignInTests
 		{
 			Data().TeachStep = 29;
 			Data().Save();
-			return g.Prefs;
+			return NewRun(g.Prefs);
 		}
 	}
 
 	[Fact]
 	public void DayOneClaimedCreditsItsCoinsOnceADay()
 	{
-		TestGame g = new TestGame(prefs: PastTutorial());
-		System.IO.File.AppendAllText("/tmp/job27/dbg.txt", "first ok\n");
-		Assert.True(g.Until(() => g.Screen.Contains("\nSignIn\n") && g.Screen.Contains("coins 1000"), 5), Data().TeachStep + " " + NewPlayerTeach.Instance.GetStep() + " " + UnityConnectJava.HaveGetServerTime + " " + ViewSwitcher.GetSwitcher("Change").CurrentViewId + g.Screen);
+		GameServer server = new GameServer().Start(0);
+		TestGame g = new TestGame(server, PastTutorial());
+		Assert.True(g.Until(() => g.Screen.Contains("\nSignIn\n") && g.Screen.Contains("coins 1000"), 5), g.Screen);
 		g.Do("click day1");
 		Assert.True(g.Until(() => g.Screen.Contains("coins 1300,"), 5), g.Screen);
 		Assert.Equal(1, Data().SignInTimes);
 		Assert.Equal(UnityConnectJava.Instance.GetServerDayTime(), Data().SignInTime);
 		g.Dispose();
-		using (TestGame again = new TestGame(g.Server, g.Prefs))
+		using (TestGame again = new TestGame(server, NewRun(g.Prefs)))
 		{
 			Assert.True(again.Until(() => again.Screen.Contains("coins 1300,"), 5), again.Screen);
 			Assert.DoesNotContain("SignIn", again.Screen);
 		}
-		g.Server.Stop();
+		server.Stop();
 	}
 
 	[Fact]
@@ -48,7 +60,7 @@ public class SignInTests
 	{
 		using (TestGame g = new TestGame(prefs: PastTutorial()))
 		{
-			Assert.True(g.Until(() => g.Screen.Contains("\nSignIn\n") && g.Screen.Contains("coins 1000"), 5), Data().TeachStep + " " + NewPlayerTeach.Instance.GetStep() + " " + UnityConnectJava.HaveGetServerTime + " " + ViewSwitcher.GetSwitcher("Change").CurrentViewId + g.Screen);
+			Assert.True(g.Until(() => g.Screen.Contains("\nSignIn\n") && g.Screen.Contains("coins 1000"), 5), g.Screen);
 			g.Do("click day2");
 			g.Step(0.5f);
 			Assert.Equal(0, Data().SignInTimes);
