@@ -776,10 +776,10 @@ public class Item : View
 		SelectedItem.Clear();
 		UpdateNeedMoney.Value = 0;
 		
-		ViewSwitcher.GetSwitcher("Change").Show("UpgrateWindow", true, true);
 		UpgrateWindow.Current.SetKey(Key);
 		
 		LevelUp_UpAbility(ow);
+		ViewSwitcher.GetSwitcher("Change").Show("UpgrateWindow", true, true);
 		StartCoroutine(DoFlow());
 		RefreshItem(CurrentClazz);
 		// Touch stays closed until ExperienceAnim, started through GetAndSetYellowExp(2), reopens

@@ -16,14 +16,14 @@ using System.Linq;
 /// 14 tap                                                      15 swipe down: fake
 /// 16 swipe up and score                                       17 tap: a duel with full dunk energy
 /// 18 double tap: dunk, until Game stops at the marker's spot  19 tap: the dunk goes on
-/// 20 the dunk scores: a pack opens                            21 tap the bag
+/// 20 the dunk scores: pack_teach opens (a coat, pants)        21 tap the bag
 /// 22 the cards are out                                        23 every card turned; then ToCloth
 /// 24 wear an item (the wardrobe opens on coats)               25 open the upgrade
 /// 26 pick a material (the upgrade opens on pants)             27 upgrade (free)
 /// 28 confirm the upgrade window; the tutorial ends at 29.
 /// A shot at 4, 6, 9 or 16 with no result within 4 s, the opponent's goal at 11 and a missed dunk
-/// start the step's session again. At start-up a step inside the games goes back to 1, and one
-/// after them to 24.
+/// start the step's session again. After a restart the saved step goes on: MainPage's Start opens
+/// its session (the dunk from 18; the bag's steps, whose pack is already drawn, go on at 24).
 /// </summary>
 public class NewPlayerTeach : MonoBehaviour {
 	const int End = 29;
@@ -37,16 +37,18 @@ public class NewPlayerTeach : MonoBehaviour {
 
 	GameData data;
 	int shots;
+	bool resume;
 
 	void Awake(){
 		instance = this;
 	}
 
 	void Start(){
-		if(Step < 21)
-			Step = 1;
-		else if(Step < End)
+		if(Step == 19 || Step == 20)
+			Step = 18;
+		else if(Step > 20 && Step < 24)
 			Step = 24;
+		resume = Step > 5 && Step <= 20;
 	}
 
 	int Step{
@@ -90,7 +92,7 @@ public class NewPlayerTeach : MonoBehaviour {
 			LotteryContext.Instance.SetInView("01", true);
 			Tail.Current.hide();
 			Head.Current.hide();
-			LotteryLogic.Instance.PackLottery("pack_01");
+			LotteryLogic.Instance.PackLottery("pack_teach");
 			break;
 		case End:
 			UpgrateWindow.Current.Confirm();
@@ -131,11 +133,16 @@ public class NewPlayerTeach : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// MainPage's Start at 1, Game's dunk stop at 18 and taps.
+	/// MainPage's Start at 1 (after a restart, the saved step's session), Game's dunk stop at 18
+	/// and taps.
 	/// </summary>
 	public void NextStep(){
 		int s = Step;
-		if(s <= 3 || s == 5 || s == 7 || s == 10 || s == 12 || s == 14 || s == 17 || s == 18 || s == 19)
+		if(resume){
+			resume = false;
+			StartCoroutine(Session());
+		}
+		else if(s <= 3 || s == 5 || s == 7 || s == 10 || s == 12 || s == 14 || s == 17 || s == 18 || s == 19)
 			Pass(s);
 	}
 

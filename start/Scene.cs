@@ -106,6 +106,7 @@ public static class Scene {
 		self.DunkFire = Go("DunkFire", game.FindChild("Firebg"));
 		self.DunkFire.AddComponent<ParticleSystem>();
 		self.ClickParticle = Go("ClickParticle", game.FindChild("DunkLimitMove"));
+		self.ClickParticle.AddComponent<ParticleSystem>();
 		Add<AnimationContext>("AnimationContext");
 		Wake();
 		// The bag shows only while a pack is opened (LotteryContext.SetInView).
@@ -203,8 +204,9 @@ public static class Scene {
 		MainCameraService paths = Add<MainCameraService>(Go("MainCameraService"));
 		foreach(FieldInfo f in typeof(MainCameraService).GetFields().Where(f => f.FieldType == typeof(CameraPathGroup)))
 			f.SetValue(paths, Path(f.Name, main));
-		paths.Main_DunkPoint = Go("Main_DunkPoint", paths.gameObject);
-		paths.Remote_DunkPoint = Go("Remote_DunkPoint", paths.gameObject);
+		// The dunk points stand on the court: the camera moves under them during a dunk.
+		paths.Main_DunkPoint = Go("Main_DunkPoint");
+		paths.Remote_DunkPoint = Go("Remote_DunkPoint");
 		GameObject people = Go("PeopleCameraService");
 		people.AddComponent<Camera>();
 		people.AddComponent<PeopleCameraService>();
@@ -238,6 +240,8 @@ public static class Scene {
 		// The two players; IsMain names their services before they wake.
 		PlayerAgent mainPlayer = Player("MainPlayer", true, parts);
 		PlayerAgent remotePlayer = Player("RemotePlayer", false, parts);
+		// The hoop's ring, through which a dunked ball drops (or off which it pops).
+		mainPlayer.Ball.Ring = remotePlayer.Ball.Ring = basketry;
 		cameraManager.Player = mainPlayer.gameObject;
 		loop.Agents.AddRange(new Agent[] { mainPlayer, remotePlayer, og, boardAgent });
 		Wake();
@@ -277,7 +281,6 @@ public static class Scene {
 		ball.sources = parts;
 		ball.parent = Go("BallParent", hand);
 		ball.parent2 = Go("BallParent2", hand);
-		ball.Ring = Go("Ring", ball.gameObject);
 		ball.fire = Go("fire", ball.gameObject);
 		ball.DunkFly = Go("DunkFly", ball.gameObject);
 		ball.DunkShine = Go("DunkShine", ball.gameObject);
@@ -299,7 +302,7 @@ public static class Scene {
 			Go("mesh", pm.Hoop.gameObject.FindChild("Ball_" + i)).AddComponent<MeshRenderer>();
 			Go("pos_" + i, pm.Hoop.gameObject);
 		}
-		pm.StealedPartical = Go("StealedPartical", go);
+		pm.StealedPartical = Add<ParticleSystem>("StealedPartical", go).gameObject;
 		GameObject points = Go(name + "Points");
 		pm.ShowPoint = Go("ShowPoint", points);
 		pm.AnimPoint = Go("AnimPoint", points);

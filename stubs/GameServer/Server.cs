@@ -373,6 +373,8 @@ namespace GameServer {
 			Match m = new Match {
 				seats = new Player[] { a, b }, ids = new long[] { a.account.userid, b == null ? 0 : b.account.userid },
 				type = a.type, level = a.level, seed = random.Next(),
+				// Two seconds for MatchGame to show the pair before the pushes begin.
+				tick = -40,
 			};
 			long layout = m.type == 2 ? random.Next(1, 3) : 1;
 			matches.Add(m);

@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: legacy Animation, AnimationState, AnimationClip (timing only, no poses).
+// Part of the stand-in for the Unity engine: legacy Animation, AnimationState, AnimationClip (timing and events only, no poses).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -8,6 +8,8 @@ namespace UnityEngine
 	{
 		/// <summary>Seconds; from the clip's line in Resources/&lt;folder&gt;/assets.txt.</summary>
 		public float length;
+		/// <summary>Its events: at a time in seconds, a method sent to the animated object (a line's "Method@time" entries).</summary>
+		internal List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>();
 	}
 
 	public class AnimationState
@@ -65,10 +67,14 @@ namespace UnityEngine
 
 		internal void Tick(float dt)
 		{
-			foreach (AnimationState s in states)
+			foreach (AnimationState s in states.ToArray())
 			{
 				if (!s.enabled) continue;
+				float from = s.time;
 				s.time += dt * s.speed;
+				if (s.clip != null)
+					foreach (KeyValuePair<float, string> e in s.clip.events)
+						if (e.Key > from && e.Key <= s.time) gameObject.SendMessage(e.Value);
 				if (s.time >= s.length || s.time < 0) Stop(s);
 			}
 		}

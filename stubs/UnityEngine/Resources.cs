@@ -89,6 +89,8 @@ namespace UnityEngine
 			else o = (Object)Activator.CreateInstance(type, true);
 			o.name = parts[0];
 			if (o is AnimationClip clip && parts.Length > 1) clip.length = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+			for (int i = 2; o is AnimationClip c && i < parts.Length; i++)
+				c.events.Add(new KeyValuePair<float, string>(float.Parse(parts[i].Split('@')[1], System.Globalization.CultureInfo.InvariantCulture), parts[i].Split('@')[0]));
 			return o;
 		}
 	}

@@ -7,22 +7,22 @@ public class CareerTests
 	[Fact]
 	public void Scratch()
 	{
-		using (TestGame g = new TestGame())
+		using (TestGame g = new TestGame(null, SignInTests.PastTutorial()))
 		{
-			TestData.Instance.IsDebug = true; TestData.Instance.CloseNewTeach = true;
+			TestData.Instance.IsDebug = true;
 			g.Do("click HomePageBtm1");
 			g.Step(1);
-			g.Do("click EnterOneOne");
+			g.Do("click EnterShoot");
 			g.Step(2);
 			g.Do("click CareerBeginWindow");
 			g.Step(2);
-			for (int i = 0; i < 10; i++)
+			for (int i = 0; i < 6; i++)
 			{
-				g.Do("drag Game 0 600");
-				g.Step(3, false);
+				g.Do("drag Game 0 216");
+				g.Step(4, false);
 				Console.WriteLine("AFTER\n" + g.Screen);
 			}
-			g.Step(60, false);
+			g.Step(6, false);
 			Console.WriteLine("END\n" + g.Screen);
 			System.IO.File.WriteAllText("/tmp/job18/scratch.log", g.Log.ToString());
 		}

@@ -1,36 +1,60 @@
-using System;
+extern alias server;
 using System.Linq;
-using UnityEngine;
 using Xunit;
+using GameServer = server::GameServer.Server;
 
+/// <summary>
+/// J5: OneOneMode's match against the server's robot pays the fee, plays on the server's frames
+/// and shows the cups in GameResult; a cancel while waiting goes back, and too few coins are refused.
+/// </summary>
 public class MatchTests
 {
-	[Fact]
-	public void Scratch()
+	/// <summary>
+	/// A started game past the tutorial and the first game's info window, on OneOneMode.
+	/// </summary>
+	internal static TestGame OnOneOneMode(GameServer server)
 	{
-		using (TestGame g = new TestGame())
+		TestGame g = new TestGame(server);
+		GameData d = ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0);
+		d.TeachStep = 29;
+		d.FirstPlayGame = false;
+		d.Save();
+		g.Do("click StartBtm");
+		return g;
+	}
+
+	[Fact]
+	public void BattleAgainstRobotEndsInGameResultWithCups()
+	{
+		using (TestGame g = OnOneOneMode(new GameServer { RobotWait = 0.5 }.Start(0)))
 		{
-			g.Server.RobotWait = 0.5;
-			TestData.Instance.IsDebug = true;
-			GameData d = ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0);
-			d.TeachStep = 29;
-			d.FirstPlayGame = false;
-			d.Save();
-			g.Do("click StartBtm");
+			g.Do("click StartSolo");
+			Assert.True(g.Until(() => g.Screen.Contains("\nMatchGame\n"), 1), g.Screen);
+			Assert.True(g.Until(() => ActiveStore.ASModel<UserInfo>.Repository.Single(e => e.UID == 0).coin == 500, 3), "fee paid");
+			Assert.True(g.Until(() => Skynet.ServiceRef<GameNetService>().gameNet.gameNetState == GameNetState.GamePlaying, 8), g.Screen);
+			// The score that ends a battle at this level: the client asks the server to end it.
+			MainLoopManager.Instance.GetAgent<OGContext>("OG").MainPlayer.Score = 12;
+			Assert.True(g.Until(() => g.Screen.Contains("\nGameResult\n"), 12), g.Screen);
+			Assert.Contains("Main_CupAdd = +10", g.Screen);
+			g.Server.Stop();
+		}
+	}
+
+	[Fact]
+	public void CancelWhileWaitingAndTooFewCoinsForTheNextMode()
+	{
+		using (TestGame g = OnOneOneMode(new GameServer { RobotWait = 30 }.Start(0)))
+		{
 			g.Do("click StartShoot");
-			Assert.True(g.Until(() => g.Screen.Contains("GameCountdownLabel: 00:44"), 15), g.Screen);
-			PlayerAgent pa = MainLoopManager.Instance.GetAgent<PlayerAgent>("MainPlayer");
-			Console.WriteLine("AGENT " + pa.ID + " " + Game.Current.AllowTouch);
-			for (int y = -200; y <= 1400; y += 20)
-				Console.WriteLine("JUDGE " + y + " " + pa.Judge(0, y));
-			foreach (int dy in new[] { 250, 250, 250, 250 })
-			{
-				Console.WriteLine("DRAG " + dy + " " + Game.Current.AllowTouch);
-				g.Do("drag Game 0 " + dy);
-				g.Step(4);
-				Console.WriteLine("AFTER " + dy + "\n" + g.Screen);
-			}
-			System.IO.File.WriteAllText("/tmp/job20/scratch.log", g.Log.ToString());
+			g.Step(0.5f);
+			g.Do("click Cancal");
+			Assert.True(g.Until(() => g.Screen.Contains("\nOneOneMode\n"), 2), g.Screen);
+			g.Do("drag OneOneMode -200 0");
+			g.Do("click StartShoot");
+			Assert.Contains("\nNoMoneyWindow\n", g.Screen);
+			g.Step(1);
+			Assert.Contains("coins 1000,", g.Screen);
+			g.Server.Stop();
 		}
 	}
 }

@@ -56,6 +56,7 @@ public class MissionTests
 			g.Do("click HomePageBtm2");
 			g.Do("click Receive");
 			Assert.True(g.Until(() => g.Screen.Contains("TotalDp = 10"), 3), g.Screen);
+			g.Step(1);
 			g.Do("click HomePageBtm1");
 			g.Step(1);
 			Data().TwentyPack = true;

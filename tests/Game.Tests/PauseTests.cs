@@ -1,55 +1,89 @@
-using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// J7: Back or the back key pauses a local game (time stops) and offers Quit over an online one;
+/// Resume, Retry and Yes, and the server scoring an online quit as a loss.
+/// </summary>
 public class PauseTests
 {
-	[Fact]
-	public void Scratch()
+	static TestGame Past(TestGame g)
 	{
-		using (TestGame g = new TestGame())
+		GameData d = ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0);
+		d.TeachStep = 29;
+		d.FirstPlayGame = false;
+		d.Save();
+		return g;
+	}
+
+	static bool Shows(TestGame g, string view)
+	{
+		return ("\n" + g.Screen).Contains("\n" + view + "\n");
+	}
+
+	static string Clock(TestGame g)
+	{
+		return Regex.Match(g.Screen, "GameCountdownLabel: (.*)").Groups[1].Value;
+	}
+
+	[Fact]
+	public void CareerPausesResumesRetriesAndQuits()
+	{
+		using (TestGame g = Past(new TestGame()))
 		{
-			TestData.Instance.IsDebug = true;
-			GameData d = ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0); d.TeachStep = 29; d.Save();
-			Action<string> S = t => Console.WriteLine("SCREEN " + t + "\n" + g.Screen);
-			g.Do("click HomePageBtm1"); g.Step(1); S("career");
-			g.Do("click EnterOneOne"); g.Step(3); S("enter");
-			g.Do("click CareerBeginWindow"); g.Step(2); S("begun");
-			g.Do("key Escape"); g.Step(0.1f); S("paused"); g.Step(2); S("paused2");
-			g.Do("click ResumeBtm"); g.Step(2); S("resumed");
-			g.Do("key Escape"); g.Step(0.1f);
-			g.Do("click Retrybg"); g.Step(3); S("retried");
-			g.Do("click CareerBeginWindow"); g.Step(2); S("begun2");
-			g.Do("click Back"); g.Step(0.1f);
-			g.Do("click QuitBtm"); g.Step(1); S("quit");
-			System.IO.File.WriteAllText("/tmp/job22/scratch.log", g.Log.ToString());
+			g.Do("click HomePageBtm1");
+			g.Do("click EnterOneOne");
+			g.Step(2, false);
+			g.Do("click CareerBeginWindow");
+			g.Step(1, false);
+			g.Do("key Escape");
+			string clock = Clock(g);
+			g.Step(1, false);
+			Assert.True(Shows(g, "Pause"), g.Screen);
+			Assert.Equal(0, Time.timeScale);
+			Assert.Equal(clock, Clock(g));
+			g.Do("click ResumeBtm");
+			g.Step(1, false);
+			Assert.False(Shows(g, "Pause"), g.Screen);
+			Assert.Equal(1, Time.timeScale);
+			g.Do("click Back");
+			g.Step(0.2f, false);
+			g.Do("click Retrybg");
+			g.Step(2, false);
+			Assert.True(Shows(g, "CareerBeginWindow"), g.Screen + g.Log);
+			Assert.Equal(1, Time.timeScale);
+			g.Do("click CareerBeginWindow");
+			g.Do("key Escape");
+			g.Step(0.2f, false);
+			g.Do("click QuitBtm");
+			g.Step(0.5f, false);
+			Assert.True(Shows(g, "Career"), g.Screen);
+			Assert.Equal(GameType.None, Skynet.ServiceRef<GameContextService>().GetGameType());
 		}
 	}
-}
-public class PauseOnlineTests
-{
+
 	[Fact]
-	public void Scratch()
+	public void OnlineQuitIsScoredAsALoss()
 	{
-		using (TestGame g = new TestGame())
+		using (TestGame g = Past(new TestGame()))
 		{
 			g.Server.RobotWait = 0.5;
-			TestData.Instance.IsDebug = true;
-			GameData d = ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0);
-			d.TeachStep = 29; d.FirstPlayGame = false; d.Save();
-			Action<string> S = t => Console.WriteLine("SCREEN " + t + "\n" + g.Screen);
 			g.Do("click StartBtm");
 			g.Do("click StartShoot");
-			bool ok = g.Until(() => g.Screen.Contains("GameCountdownLabel: 00:4"), 15);
-			S("started " + ok);
-			g.Do("key Escape"); g.Step(0.5f); S("esc");
-			g.Do("click No"); g.Step(1); S("no");
-			g.Do("click Back"); g.Step(0.5f);
-			g.Do("click Yes"); g.Step(0.5f); S("yes1");
-			g.Do("click Yes"); g.Step(2); S("yes2");
-			g.Do("click ShowPersonalInfo"); g.Step(0.5f); S("profile");
-			System.IO.File.WriteAllText("/tmp/job22/online.log", g.Log.ToString());
+			Assert.True(g.Until(() => Shows(g, "Game"), 10), g.Screen);
+			g.Step(2);
+			g.Do("key Escape");
+			g.Step(0.2f);
+			g.Do("click Yes");
+			g.Step(0.2f);
+			g.Do("click Yes");
+			Assert.True(g.Until(() => Shows(g, "MainPage"), 5), g.Screen);
+			Assert.True(g.Until(() => ActiveStore.ASModel<UserInfo>.Repository.Single().shoot_matchs == 1, 5));
+			g.Do("click ProfileBtm1");
+			Assert.Contains("MATCHES 1\n", g.Screen);
+			Assert.Contains("WINS 0\n", g.Screen);
 		}
 	}
 }

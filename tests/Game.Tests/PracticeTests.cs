@@ -1,46 +1,36 @@
-using System;
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// J2: Head's Setting, then Settings' Practice: a swipe shoots through SendSlide, sendSlideLoop,
+/// LocalService and the Shooter machine, the physics judges it and Game's goals change.
+/// </summary>
 public class PracticeTests
 {
 	[Fact]
-	public void Scratch()
+	public void SwipesShootScoreAndMiss()
 	{
 		using (TestGame g = new TestGame())
 		{
-			TestData.Instance.IsDebug = true;
-			ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0).TeachStep = 29;
+			GameData d = ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0);
+			d.TeachStep = 29;
+			d.Save();
 			g.Do("click Setting");
 			g.Do("click Practice");
-			g.Step(1);
-			PlayerAgent pa = MainLoopManager.Instance.GetAgent<PlayerAgent>("MainPlayer");
-			Console.WriteLine("shootForce " + GameObject.Find("GameContextService").GetComponent<GameContext>().shootForce);
-			foreach (string root in new[] { "P1", "P1_Shoot" })
+			g.Step(0.5f, false);
+			PlayerStore store = MainLoopManager.Instance.GetAgent<OGContext>("OG").MainPlayer;
+			// The near spots take 400 of 1000 off: 200 or 205 pixels of the 720 high screen give
+			// about 370, a swish; 450 gives 833, too long. A goal moves on to the next spot.
+			int[] dy = { 200, 450, 205 }, goals = { 1, 1, 2 };
+			for (int i = 0; i < dy.Length; i++)
 			{
-				pa.P = GameObject.Find(root);
-				for (int sp = 0; sp < 10; sp++)
-				{
-					pa.SP = (ShootPoint)sp; pa.PIndex = sp;
-					foreach (int T in new[] { 1000, 1100 })
-					{
-						pa.T = T;
-						string r = root + " " + sp + " T" + T + ":";
-						for (int y = -300; y <= 100; y += 20)
-							r += " " + y + "=" + pa.Judge(0, y).ToString().Substring(0, 2);
-						Console.WriteLine("JUDGE " + r);
-					}
-				}
+				Assert.True(g.Until(() => Game.Current.AllowTouch, 5, false));
+				g.Do("drag Game 0 " + dy[i]);
+				Assert.True(g.Until(() => store.ShootCount == i + 1, 3, false));
+				g.Step(0.5f, false);
+				Assert.Equal(goals[i], store.Goals);
+				Assert.True(g.Until(() => g.Screen.Contains("Goals1 = " + 3 * goals[i] + "\n"), 2, false), i + g.Screen);
 			}
-			pa.P = GameObject.Find("P1"); pa.SP = 0; pa.PIndex = 0; pa.T = 1000;
-			foreach (int dy in new[] { 200, 400, 190, 100, 210 })
-			{
-				g.Do("drag Game 0 " + dy);
-				g.Step(4);
-				Console.WriteLine("AFTER " + dy + "\n" + g.Screen);
-			}
-			System.IO.File.WriteAllText("/tmp/job17/scratch.log", g.Log.ToString());
 		}
 	}
 }

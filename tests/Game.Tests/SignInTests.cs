@@ -50,6 +50,7 @@ public class SignInTests
 		using (TestGame again = new TestGame(server, NewRun(g.Prefs)))
 		{
 			Assert.True(again.Until(() => again.Screen.Contains("coins 1300,"), 5), again.Screen);
+			again.Step(0.5f);
 			Assert.DoesNotContain("SignIn", again.Screen);
 		}
 		server.Stop();

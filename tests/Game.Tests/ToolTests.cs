@@ -1,3 +1,7 @@
+using System;
+using System.IO;
+using System.Linq;
+using ActiveStore;
 using UnityEngine;
 using Xunit;
 
@@ -51,8 +55,23 @@ public class ToolTests
 			g.Step(4);
 			// Each logged in, and the tool keeps it in one of its two lists.
 			Assert.All(t.nets, n => Assert.True(n.States.Contains(GameNetState.Normal) && t.logins.Contains(n) != t.others.Contains(n)));
-			Assert.False(g.Log.ToString().Contains("xception"), g.Log.ToString());
+			Assert.DoesNotContain("xception", g.Log.ToString());
 			t.Del();
 		}
+	}
+
+	[Fact]
+	public void TestConnetRewritesTheClearedStore()
+	{
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
+		Host.Reset();
+		PlayerPrefs.SetString("other", "x");
+		ASRepository<Fuckee>.PullRepository();
+		new GameObject("TestConnet").AddComponent<TestConnet>();
+		Host.Step(0.02f);
+		Host.Reset();
+		ASRepository<Fuckee>.PullRepository();
+		Assert.Equal(new[] { "[Fuckee: ID=0, Name=Fucker3]", "[Fuckee: ID=1, Name=Fucker2]" }, ASModel<Fuckee>.Repository.Select(f => f.ToString()));
+		Assert.False(PlayerPrefs.HasKey("other"));
 	}
 }
