@@ -48,7 +48,7 @@ public class DailySlotTests
 	{
 		using (TestGame g = new TestGame())
 		{
-			SignInTests.Data().SlotTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			TestGame.Data.SlotTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			g.Do("click SlotRoll");
 			Assert.True(g.Until(() => g.Screen.Contains("CountDownTime = 11:59:"), 3), g.Screen);
 			g.Do("click LuckyButtom2");

@@ -40,7 +40,7 @@ public class ItemTests
 	public void WornCoatIsSavedAndItsUpgradeSpendsCoins()
 	{
 		GameServer server = new GameServer { StartCoin = 5000 }.Start(0);
-		TestGame g = new TestGame(server, SignInTests.PastTutorial());
+		TestGame g = new TestGame(server, TestGame.PastTutorial());
 		WearAndUpgrade(g);
 		Assert.True(g.Until(() => g.Screen.Contains("UpgateThing = coat_02") && g.Screen.Contains("coins 3800,"), 3), g.Screen);
 		int ability = Coat().attribute;
@@ -65,7 +65,7 @@ public class ItemTests
 	[Fact]
 	public void UpgradeRefusedWithoutTheCoins()
 	{
-		using (TestGame g = new TestGame(prefs: SignInTests.PastTutorial()))
+		using (TestGame g = new TestGame(prefs: TestGame.PastTutorial()))
 		{
 			WearAndUpgrade(g);
 			Assert.True(g.Until(() => g.Screen.Contains("NOT ENOUGH COINS"), 3), g.Screen);

@@ -40,8 +40,8 @@ public class LockstepTests
 		a.ID = id;
 		a.Ball = ball;
 		a.P = new GameObject("P");
-		Point("Point0", a.P);
-		Point("Point1", a.P);
+		Point("P1", a.P);
+		Point("P2", a.P);
 		a.gameObject.AddComponent<PlayerManager>().Hoop = a.gameObject.AddComponent<BasketHoopManager>();
 		loop.Agents.Add(a);
 		return a;

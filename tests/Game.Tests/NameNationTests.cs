@@ -14,10 +14,7 @@ public class NameNationTests
 	/// </summary>
 	static TestGame AfterTutorial(GameServer server)
 	{
-		TestGame g = new TestGame(server);
-		GameData d = ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0);
-		d.TeachStep = 29;
-		d.Save();
+		TestGame g = new TestGame(server, TestGame.PastTutorial());
 		g.Do("click StartBtm");
 		return g;
 	}

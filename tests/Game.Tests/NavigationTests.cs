@@ -14,11 +14,10 @@ public class NavigationTests
 	public void TabsBackKeyRateAndGameExitYesEndsTheProgram()
 	{
 		UnityPlayer.activity = new UnityPlayerActivity();
-		using (TestGame g = new TestGame())
+		using (TestGame g = new TestGame(prefs: TestGame.PastTutorial()))
 		{
 			ViewSwitcher change = ViewSwitcher.GetSwitcher("Change");
 			g.Step(0.5f);
-			ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0).TeachStep = 29;
 			foreach (string[] tab in new[] { new[] { "HomePageBtm1", "Career" }, new[] { "HomePageBtm2", "Mission" }, new[] { "HomePageBtm4", "Item" },
 				new[] { "ToAddGold", "Shop" }, new[] { "HomePageBtm3", "MainPage" }, new[] { "ToAddDiamond", "Shop" }, new[] { "HomePageBtm3", "MainPage" } })
 			{

@@ -9,13 +9,12 @@ using Xunit;
 /// </summary>
 public class PauseTests
 {
-	static TestGame Past(TestGame g)
+	/// <summary>
+	/// A player past the tutorial who has played before (no name and nation window).
+	/// </summary>
+	static TestGame Past()
 	{
-		GameData d = ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0);
-		d.TeachStep = 29;
-		d.FirstPlayGame = false;
-		d.Save();
-		return g;
+		return new TestGame(prefs: TestGame.PastTutorial(true));
 	}
 
 	static bool Shows(TestGame g, string view)
@@ -31,7 +30,7 @@ public class PauseTests
 	[Fact]
 	public void CareerPausesResumesRetriesAndQuits()
 	{
-		using (TestGame g = Past(new TestGame()))
+		using (TestGame g = Past())
 		{
 			g.Do("click HomePageBtm1");
 			g.Do("click EnterOneOne");
@@ -52,7 +51,7 @@ public class PauseTests
 			g.Step(0.2f, false);
 			g.Do("click Retrybg");
 			g.Step(2, false);
-			Assert.True(Shows(g, "CareerBeginWindow"), g.Screen + g.Log);
+			Assert.True(Shows(g, "CareerBeginWindow"), g.Screen);
 			Assert.Equal(1, Time.timeScale);
 			g.Do("click CareerBeginWindow");
 			g.Do("key Escape");
@@ -67,7 +66,7 @@ public class PauseTests
 	[Fact]
 	public void OnlineQuitIsScoredAsALoss()
 	{
-		using (TestGame g = Past(new TestGame()))
+		using (TestGame g = Past())
 		{
 			g.Server.RobotWait = 0.5;
 			g.Do("click StartBtm");

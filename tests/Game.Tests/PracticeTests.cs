@@ -1,4 +1,3 @@
-using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -10,11 +9,8 @@ public class PracticeTests
 	[Fact]
 	public void SwipesShootScoreAndMiss()
 	{
-		using (TestGame g = new TestGame())
+		using (TestGame g = new TestGame(prefs: TestGame.PastTutorial()))
 		{
-			GameData d = ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0);
-			d.TeachStep = 29;
-			d.Save();
 			g.Do("click Setting");
 			g.Do("click Practice");
 			g.Step(0.5f, false);

@@ -1,6 +1,5 @@
 extern alias server;
 using System.Linq;
-using System.Reflection;
 using Xunit;
 using GameServer = server::GameServer.Server;
 
@@ -9,45 +8,18 @@ using GameServer = server::GameServer.Server;
 /// </summary>
 public class SignInTests
 {
-	internal static GameData Data()
-	{
-		return ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0);
-	}
-
-	/// <summary>
-	/// The prefs for a new run of the program: SignIn's once-a-session flag cleared.
-	/// </summary>
-	static string NewRun(string prefs)
-	{
-		typeof(SignIn).GetField("Have_Show", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		return prefs;
-	}
-
-	/// <summary>
-	/// A PlayerPrefs file whose saved tutorial step is the last (the tutorial finished).
-	/// </summary>
-	internal static string PastTutorial()
-	{
-		using (TestGame g = new TestGame(login: false))
-		{
-			Data().TeachStep = 29;
-			Data().Save();
-			return NewRun(g.Prefs);
-		}
-	}
-
 	[Fact]
 	public void DayOneClaimedCreditsItsCoinsOnceADay()
 	{
 		GameServer server = new GameServer().Start(0);
-		TestGame g = new TestGame(server, PastTutorial());
+		TestGame g = new TestGame(server, TestGame.PastTutorial());
 		Assert.True(g.Until(() => g.Screen.Contains("\nSignIn\n") && g.Screen.Contains("coins 1000"), 5), g.Screen);
 		g.Do("click day1");
 		Assert.True(g.Until(() => g.Screen.Contains("coins 1300,"), 5), g.Screen);
-		Assert.Equal(1, Data().SignInTimes);
-		Assert.Equal(UnityConnectJava.Instance.GetServerDayTime(), Data().SignInTime);
+		Assert.Equal(1, TestGame.Data.SignInTimes);
+		Assert.Equal(UnityConnectJava.Instance.GetServerDayTime(), TestGame.Data.SignInTime);
 		g.Dispose();
-		using (TestGame again = new TestGame(server, NewRun(g.Prefs)))
+		using (TestGame again = new TestGame(server, g.Prefs))
 		{
 			Assert.True(again.Until(() => again.Screen.Contains("coins 1300,"), 5), again.Screen);
 			again.Step(0.5f);
@@ -59,12 +31,12 @@ public class SignInTests
 	[Fact]
 	public void ClaimForTheWrongDayIsIgnored()
 	{
-		using (TestGame g = new TestGame(prefs: PastTutorial()))
+		using (TestGame g = new TestGame(prefs: TestGame.PastTutorial()))
 		{
 			Assert.True(g.Until(() => g.Screen.Contains("\nSignIn\n") && g.Screen.Contains("coins 1000"), 5), g.Screen);
 			g.Do("click day2");
 			g.Step(0.5f);
-			Assert.Equal(0, Data().SignInTimes);
+			Assert.Equal(0, TestGame.Data.SignInTimes);
 			Assert.Contains("\nSignIn\n", g.Screen);
 			Assert.Contains("coins 1000,", g.Screen);
 		}

@@ -1,6 +1,9 @@
 extern alias server;
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
 using GameServer = server::GameServer.Server;
@@ -30,10 +33,45 @@ public sealed class TestGame : IDisposable
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Prefs);
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", Server.Port.ToString());
 		Console.SetOut(Log);
+		foreach (var s in firstStatics)
+			s.field.SetValue(null, s.value);
 		Host.Reset();
 		Scene.Build();
 		if (login && !Until(() => Skynet.ServiceRef<GameNetService>().GameServerConnected, 10))
 			throw new TimeoutException("no login\n" + Log);
+	}
+
+	static (FieldInfo field, object value)[] firstStatics;
+
+	/// <summary>
+	/// The game's static fields as a new program start has them, read when the tests load, before
+	/// any test runs; each TestGame puts them back, since the tests share one process.
+	/// </summary>
+	[ModuleInitializer]
+	internal static void ReadFirstStatics()
+	{
+		firstStatics = typeof(GameContext).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where(f => !f.IsInitOnly && !f.IsLiteral)
+			.Select(f => (f, f.GetValue(null))).ToArray();
+	}
+
+	/// <summary>The player's saved GameData.</summary>
+	public static GameData Data { get { return ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0); } }
+
+	/// <summary>
+	/// A PlayerPrefs file whose saved tutorial step is the last (the tutorial finished); with
+	/// playedBefore, the first game's name and nation window is behind the player too.
+	/// </summary>
+	public static string PastTutorial(bool playedBefore = false)
+	{
+		using (TestGame g = new TestGame(login: false))
+		{
+			Data.TeachStep = 29;
+			Data.FirstPlayGame = !playedBefore;
+			Data.Save();
+			return g.Prefs;
+		}
 	}
 
 	public string Screen { get { return Scene.Screen(); } }
