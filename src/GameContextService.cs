@@ -506,10 +506,9 @@ public class GameContextService : SkynetService {
 
 		To<UIService>(s=>s.HandleHead(false));
 		To<UIService>(s=>s.HandleTail(false));
+		To<SingleGameService>(s=>s.SetInitData());
 		To<UIService>(s=>s.SetCareerBeginData(Level));
 		To<UIService>(s=>s.InitGameUI(gc.gameType));
-
-		To<SingleGameService>(s=>s.SetInitData());
 
 		// One short pause so the queued setup calls run before touch is enabled again.
 		yield return new WaitForSeconds(0.1f);

@@ -35,7 +35,6 @@ public class NewPlayerTeach : MonoBehaviour {
 		}
 	}
 
-	GameData data;
 	int shots;
 	bool resume;
 
@@ -51,13 +50,18 @@ public class NewPlayerTeach : MonoBehaviour {
 		resume = Step > 5 && Step <= 20;
 	}
 
+	static GameData Data{
+		get{
+			return ActiveStore.ASModel<GameData>.Repository.Where(e => e.UID == 0).FirstOrDefault();
+		}
+	}
+
 	int Step{
 		get{
-			if(data == null)
-				data = ActiveStore.ASModel<GameData>.Repository.Where(e => e.UID == 0).FirstOrDefault();
-			return data.TeachStep;
+			return Data.TeachStep;
 		}
 		set{
+			GameData data = Data;
 			data.TeachStep = value;
 			data.Save();
 		}
@@ -128,7 +132,8 @@ public class NewPlayerTeach : MonoBehaviour {
 			Teach(g => g.TeachBattle(s >= 11 && s <= 13 ? 2 : 1, s == 6, s >= 18 ? 1 : 0));
 		if(s == 11){
 			yield return new WaitForSeconds(1);
-			RemoteUp();
+			if(Step == 11)
+				RemoteUp();
 		}
 	}
 

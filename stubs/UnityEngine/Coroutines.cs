@@ -18,7 +18,8 @@ namespace UnityEngine
 		public abstract bool keepWaiting { get; }
 	}
 
-	/// <summary>A running routine: nested IEnumerators are a stack; it waits on what its top last yielded.</summary>
+	/// <summary>A running routine: nested IEnumerators are a stack; it waits on what its top last yielded.
+	/// One waiting on another goes on as soon as that ends, in the same frame, as in Unity.</summary>
 	public sealed class Coroutine : YieldInstruction
 	{
 		readonly MonoBehaviour owner;
@@ -27,6 +28,7 @@ namespace UnityEngine
 		int resumeFrame;
 		float resumeTime;
 		Coroutine awaited;
+		readonly List<Coroutine> waiters = new List<Coroutine>();
 		CustomYieldInstruction custom;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -56,11 +58,12 @@ namespace UnityEngine
 				if (!more)
 				{
 					if (stack.Count > 0) stack.Pop();
-					if (stack.Count == 0) { done = true; owner.coroutines.Remove(this); }
+					if (stack.Count == 0) { done = true; owner.coroutines.Remove(this); Resume(); }
 					continue;
 				}
 				object y = top.Current;
 				awaited = y as Coroutine;
+				if (awaited != null && !awaited.done) awaited.waiters.Add(this);
 				custom = y as CustomYieldInstruction;
 				resumeTime = y is WaitForSeconds w ? Time.time + w.seconds : 0;
 				resumeFrame = Time.frameCount + 1;
@@ -68,6 +71,13 @@ namespace UnityEngine
 				if (y is IEnumerator inner && custom == null) { stack.Push(inner); continue; }
 				return;
 			}
+		}
+
+		void Resume()
+		{
+			foreach (Coroutine w in waiters.ToArray())
+				if (!w.done && w.Ready && w.owner.gameObject.activeInHierarchy) w.Advance();
+			waiters.Clear();
 		}
 	}
 }

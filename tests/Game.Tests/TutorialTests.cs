@@ -27,8 +27,8 @@ public class TutorialTests
 		string prefs;
 		using (TestGame g = new TestGame(login: false))
 		{
-			SignInTests.Data().TeachStep = step;
-			SignInTests.Data().Save();
+			TestGame.Data.TeachStep = step;
+			TestGame.Data.Save();
 			prefs = g.Prefs;
 		}
 		return new TestGame(null, prefs);
