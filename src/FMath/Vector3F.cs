@@ -38,10 +38,6 @@ namespace FMath {
             return a.x * b.x + a.y * b.y + a.z * b.z;
         }
 
-        public Fix32 Magnitude() {
-            return Fix32.Sqrt(Dot(this, this));
-        }
-
         public static Vector3F operator +(Vector3F a, Vector3F b) { return new Vector3F(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3F operator -(Vector3F a, Vector3F b) { return new Vector3F(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3F operator -(Vector3F a) { return new Vector3F(-a.x, -a.y, -a.z); }

@@ -81,13 +81,6 @@ namespace UnityEngine
 			PlayerPrefs.Load();
 		}
 
-		/// <summary>Mouse button 0 and position; also one touch at that position while down.</summary>
-		public static void SetMouse(bool down, Vector3 position)
-		{
-			Input.mouseDown = down;
-			Input.mousePosition = position;
-		}
-
 		/// <summary>GetKeyDown(key) is true for the next frame only.</summary>
 		public static void PressKey(KeyCode key) { Input.keys.Add(key); }
 

@@ -215,12 +215,9 @@ namespace UnityEngine
 		public Renderer renderer { get { return go.GetComponent<Renderer>(); } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public bool CompareTag(string t) { return go.tag == t; }
 
 		/// <summary>After Instantiate copied the fields: an engine component makes its own state its own.</summary>
 		internal virtual void Cloned() { }
