@@ -43,7 +43,8 @@ public class ControlsTests
 	{
 		g.Until(() => me.State == PlayerActionState.Idle, 1);
 		g.Do("drag Game 0 250");
-		Assert.True(g.Until(() => me.GetFSM().GetPlayerChar() == PlayerChar.Defender && me.State == PlayerActionState.Idle, 6), me.State + "");
+		// Defender or Defender_postup, by the layout the server picked.
+		Assert.True(g.Until(() => me.GetFSM().GetPlayerChar().ToString().StartsWith("Defender") && me.State == PlayerActionState.Idle, 6), me.State + "");
 	}
 
 	[Fact]

@@ -10,15 +10,11 @@ using GameServer = server::GameServer.Server;
 public class MatchTests
 {
 	/// <summary>
-	/// A started game past the tutorial and the first game's info window, on OneOneMode.
+	/// A game past the tutorial and the first game's info window, on OneOneMode.
 	/// </summary>
 	internal static TestGame OnOneOneMode(GameServer server)
 	{
-		TestGame g = new TestGame(server);
-		GameData d = ActiveStore.ASModel<GameData>.Repository.Single(e => e.UID == 0);
-		d.TeachStep = 29;
-		d.FirstPlayGame = false;
-		d.Save();
+		TestGame g = new TestGame(server, TestGame.PastTutorial(true));
 		g.Do("click StartBtm");
 		return g;
 	}
@@ -31,6 +27,8 @@ public class MatchTests
 			g.Do("click StartSolo");
 			Assert.True(g.Until(() => g.Screen.Contains("\nMatchGame\n"), 1), g.Screen);
 			Assert.True(g.Until(() => ActiveStore.ASModel<UserInfo>.Repository.Single(e => e.UID == 0).coin == 500, 3), "fee paid");
+			string robot = Skynet.ServiceRef<GameContextService>().GetOpponentInfo().name;
+			Assert.True(g.Until(() => g.Screen.Contains(" = " + robot + "\n"), 2), g.Screen);
 			Assert.True(g.Until(() => Skynet.ServiceRef<GameNetService>().gameNet.gameNetState == GameNetState.GamePlaying, 8), g.Screen);
 			// The score that ends a battle at this level: the client asks the server to end it.
 			MainLoopManager.Instance.GetAgent<OGContext>("OG").MainPlayer.Score = 12;
