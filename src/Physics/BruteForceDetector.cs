@@ -2,7 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Tests every pair of bodies in registration order, so both clients find the same contacts in the
-/// same order. Pairs of two fixed bodies are skipped.
+/// same order. Pairs of two fixed bodies are skipped, and so are pairs of two balls: the balls pass
+/// through each other, so neither player's ball, where real time has it, sways the other's judgement.
 /// </summary>
 public class BruteForceDetector : ICollisionDetector
 {
@@ -33,12 +34,17 @@ public class BruteForceDetector : ICollisionDetector
 	{
 	}
 
+	static bool IsBall(DBody b)
+	{
+		return b.BodyComponent.GetComponent<BallManager>() != null;
+	}
+
 	public void FindCollisions(HashSet<Manifold> contacts)
 	{
 		for (int i = 0; i < bodies.Count; i++) {
 			for (int j = i + 1; j < bodies.Count; j++) {
 				Manifold m;
-				if ((!bodies[i].IsFixed || !bodies[j].IsFixed) && bodies[i].Collider.Intersects(bodies[j].Collider, out m)) {
+				if ((!bodies[i].IsFixed || !bodies[j].IsFixed) && !(IsBall(bodies[i]) && IsBall(bodies[j])) && bodies[i].Collider.Intersects(bodies[j].Collider, out m)) {
 					contacts.Add(m);
 				}
 			}

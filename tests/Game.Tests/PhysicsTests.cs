@@ -80,4 +80,20 @@ public class PhysicsTests
 		}
 		Assert.Equal(1, check.Goals);
 	}
+
+	// The other player's ball (left asleep), flying to the basket at the same time, must not sway the judgement.
+	[Fact]
+	public void JudgementIgnoresTheOtherBallInFlight()
+	{
+		BallManager bm = Hoop();
+		GameObject other = new GameObject("Ball2");
+		other.SetActive(false);
+		other.transform.position = new Vector3(5, 2, 0);
+		other.AddComponent<SphereComponent>().radius = 0.12f;
+		DBody o = other.AddComponent<DBodyComponent>().GetDBody();
+		other.AddComponent<BallManager>();
+		o.IsFixed = false;
+		o.Velocity = new Vector3F(-5 / t, (Fix32.Create(105, 100) + 5 * t * t) / t, Fix32.Zero);
+		Assert.Equal(ShootState.Net, bm.Simulate(from, basket, t));
+	}
 }
