@@ -182,10 +182,10 @@ public class PlayerStore {
         if(GetOpponentStore().State == PlayerActionState.ReadyToShoot)
         {
             // A block or steal lands only when the two players stand on opposite sides, or both
-            // are still in the middle where the round put them; otherwise it fails.
+            // have never moved (None); same-side or one-sided None fails.
             if(currentRoundStore.CurrentStandState == PlayerStandState.Left && GetOpponentStore().GetCurrentRoundStore().CurrentStandState == PlayerStandState.Right ||
                currentRoundStore.CurrentStandState == PlayerStandState.Right && GetOpponentStore().GetCurrentRoundStore().CurrentStandState == PlayerStandState.Left ||
-               currentRoundStore.CurrentStandState == PlayerStandState.Middle && GetOpponentStore().GetCurrentRoundStore().CurrentStandState == PlayerStandState.Middle
+               currentRoundStore.CurrentStandState == PlayerStandState.None && GetOpponentStore().GetCurrentRoundStore().CurrentStandState == PlayerStandState.None
               )
             {
                 GetFSM().FSM(PlayerActionEvent.DoBlockSuccess);
@@ -207,7 +207,7 @@ public class PlayerStore {
         {
             if(currentRoundStore.CurrentStandState == PlayerStandState.Left && GetOpponentStore().GetCurrentRoundStore().CurrentStandState == PlayerStandState.Right ||
                currentRoundStore.CurrentStandState == PlayerStandState.Right && GetOpponentStore().GetCurrentRoundStore().CurrentStandState == PlayerStandState.Left ||
-               currentRoundStore.CurrentStandState == PlayerStandState.Middle && GetOpponentStore().GetCurrentRoundStore().CurrentStandState == PlayerStandState.Middle
+               currentRoundStore.CurrentStandState == PlayerStandState.None && GetOpponentStore().GetCurrentRoundStore().CurrentStandState == PlayerStandState.None
               )
             {
                 if(StealHitRate())
