@@ -8,35 +8,39 @@ using System.Collections.Generic;
 public class BruteForceDetector : ICollisionDetector
 {
 	private readonly List<DBody> bodies = new List<DBody>();
+	// Beside each body: whether it is a ball, looked up once a build rather than once a pair.
+	private readonly List<bool> balls = new List<bool>();
 
 	public void Insert(DBody obj)
 	{
 		bodies.Add(obj);
+		balls.Add(obj.BodyComponent.GetComponent<BallManager>() != null);
 	}
 
 	public void Remove(DBody obj)
 	{
-		bodies.Remove(obj);
+		int i = bodies.IndexOf(obj);
+		if (i >= 0) {
+			bodies.RemoveAt(i);
+			balls.RemoveAt(i);
+		}
 	}
 
 	public void Build(List<DBody> bodies)
 	{
 		Clear();
-		this.bodies.AddRange(bodies);
+		foreach (DBody b in bodies)
+			Insert(b);
 	}
 
 	public void Clear()
 	{
 		bodies.Clear();
+		balls.Clear();
 	}
 
 	public void Draw()
 	{
-	}
-
-	static bool IsBall(DBody b)
-	{
-		return b.BodyComponent.GetComponent<BallManager>() != null;
 	}
 
 	public void FindCollisions(HashSet<Manifold> contacts)
@@ -44,7 +48,7 @@ public class BruteForceDetector : ICollisionDetector
 		for (int i = 0; i < bodies.Count; i++) {
 			for (int j = i + 1; j < bodies.Count; j++) {
 				Manifold m;
-				if ((!bodies[i].IsFixed || !bodies[j].IsFixed) && !(IsBall(bodies[i]) && IsBall(bodies[j])) && bodies[i].Collider.Intersects(bodies[j].Collider, out m)) {
+				if ((!bodies[i].IsFixed || !bodies[j].IsFixed) && !(balls[i] && balls[j]) && bodies[i].Collider.Intersects(bodies[j].Collider, out m)) {
 					contacts.Add(m);
 				}
 			}
