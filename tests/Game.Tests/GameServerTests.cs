@@ -15,11 +15,6 @@ using GameServer = server::GameServer.Server;
 /// </summary>
 public class GameServerTests : IDisposable {
 
-	class Pump : MonoBehaviour {
-		public SkynetCore core;
-		void Update(){ core.Dispatch(); }
-	}
-
 	GameServer server = new GameServer();
 
 	public GameServerTests(){
@@ -31,22 +26,12 @@ public class GameServerTests : IDisposable {
 	}
 
 	static void StepUntil(Func<bool> done){
-		for(int i = 0; i < 1000 && !done(); i++){
-			Thread.Sleep(10);
-			Host.Step(0.02f);
-		}
-		Assert.True(done());
+		SkynetCoreTests.StepUntil(done, 1000);
 	}
 
 	SkynetCore Client(){
-		GameObject go = new GameObject("net");
-		SkynetCore core = go.AddComponent<SkynetCore>();
-		core.receiver = go.AddComponent<SkynetReceiver>();
-		core.sender = go.AddComponent<SkynetSender>();
-		go.AddComponent<Pump>().core = core;
-		core.Init();
 		bool up = false;
-		core.Connect("127.0.0.1", server.Port, () => up = true, () => {});
+		SkynetCore core = SkynetCoreTests.NewCore(server.Port, () => up = true, () => {});
 		StepUntil(() => up);
 		return core;
 	}
