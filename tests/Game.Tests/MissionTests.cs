@@ -26,10 +26,7 @@ public class MissionTests
 			g.Step(1);
 			g.Do("click pack_01");
 			Assert.True(g.Until(() => g.Screen.Contains("\nBoosters\n"), 5), g.Screen);
-			g.Do("click Pack");
-			g.Step(2.5f);
-			for (int i = 1; i <= 4; i++)
-				g.Do("click card" + i);
+			g.OpenBag();
 			g.Step(1);
 			g.Do("click Back");
 			g.Step(1);

@@ -27,10 +27,7 @@ public class ShopTests
 			int owned = Owned();
 			g.Do("click pack_01");
 			Assert.True(g.Until(() => g.Screen.Contains("\nBoosters\n"), 5), g.Screen);
-			g.Do("click Pack");
-			g.Step(2.5f);
-			for (int i = 1; i <= 4; i++)
-				g.Do("click card" + i);
+			g.OpenBag();
 			Assert.True(g.Until(() => g.Screen.Split("\ncard ").Length == 5 && BuyPack.IsShowingPack == false, 5), g.Screen);
 			var items = LotteryLogic.Instance.GetItem.Select(r => (r, StaticStore<ItemInfo>.Load().Infos.Single(e => e.id == int.Parse(r.id)))).ToList();
 			int coins = items.Where(x => x.Item2.name.Contains("coin")).Sum(x => x.r.value);

@@ -106,6 +106,15 @@ public sealed class TestGame : IDisposable
 		Step(0.02f);
 	}
 
+	/// <summary>Taps the bag Boosters shows, then its four cards as they come out.</summary>
+	public void OpenBag()
+	{
+		Do("click Pack");
+		Step(2.5f);
+		for (int i = 1; i <= 4; i++)
+			Do("click card" + i);
+	}
+
 	public void Dispose()
 	{
 		Console.SetOut(console);
