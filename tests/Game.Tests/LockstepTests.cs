@@ -72,14 +72,7 @@ public class LockstepTests
 		og.MainPlayer = new PlayerStore();
 		og.RemotePlayer = new PlayerStore();
 		loop.Agents.Add(og);
-		var ball = new GameObject("Ball");
-		ball.SetActive(false);
-		ball.AddComponent<SphereComponent>().radius = 0.12f;
-		ball.AddComponent<DBodyComponent>();
-		BallManager bm = ball.AddComponent<BallManager>();
-		bm.fire = new GameObject("fire");
-		bm.DunkFly = new GameObject("DunkFly");
-		ball.SetActive(true);
+		BallManager bm = PhysicsTests.Ball();
 		main = Agent("MainPlayer", PlayerRole.MainPlayer, 7, bm);
 		remote = Agent("RemotePlayer", PlayerRole.RemotePlayer, 0, bm);
 		Host.Step(0.05f);

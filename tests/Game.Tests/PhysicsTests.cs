@@ -46,6 +46,14 @@ public class PhysicsTests
 			rim.AddComponent<BasketryPartCollision>();
 			rim.AddComponent<DBodyComponent>();
 		}
+		BallManager bm = Ball();
+		Host.Step(0.02f);
+		return bm;
+	}
+
+	/// <summary>The ball as the scene has it: sphere collider, body and BallManager.</summary>
+	internal static BallManager Ball()
+	{
 		GameObject ball = new GameObject("Ball");
 		ball.SetActive(false);
 		ball.AddComponent<SphereComponent>().radius = 0.12f;
@@ -54,7 +62,6 @@ public class PhysicsTests
 		bm.fire = new GameObject("fire");
 		bm.DunkFly = new GameObject("DunkFly");
 		ball.SetActive(true);
-		Host.Step(0.02f);
 		return bm;
 	}
 
