@@ -94,6 +94,8 @@ public class NewPlayerTeach : MonoBehaviour {
 			Teach(g => g.StopTeach(2));
 			ViewSwitcher.GetSwitcher("Change").SwitchTo("Boosters", true, true);
 			LotteryContext.Instance.SetInView("01", true);
+			Tail.Current.Activate(false);
+			Head.Current.Activate(false);
 			Tail.Current.hide();
 			Head.Current.hide();
 			LotteryLogic.Instance.PackLottery("pack_teach");
@@ -194,7 +196,12 @@ public class NewPlayerTeach : MonoBehaviour {
 	public void SelectItem(){ if(!Pass(24)) Pass(26); }
 	public void UpGrateGate(){ Pass(25); }
 	public void UpGrate(){ Pass(27); }
-	public void UpGrateOK(){ Pass(28); }
+	public void UpGrateOK(){
+		if(!Pass(28)){
+			UpgrateWindow.Current.ConfirmBtm.Deactivate();
+			ViewSwitcher.GetSwitcher("Change").SwitchToPrev();
+		}
+	}
 
 	// The right swipe, a turned card, ToCloth and the wardrobe's slide need no step of their own:
 	// the result that follows each moves the tutorial on, and it shows no hint of its own.

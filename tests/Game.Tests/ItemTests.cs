@@ -74,4 +74,18 @@ public class ItemTests
 			Assert.Contains("coins 1000,", g.Screen);
 		}
 	}
+
+	[Fact]
+	public void UpgradeWindowClosesBeforeTheTutorialIsDone()
+	{
+		GameServer server = new GameServer { StartCoin = 5000 }.Start(0);
+		using (TestGame g = new TestGame(server))
+		{
+			WearAndUpgrade(g);
+			Assert.True(g.Until(() => g.Screen.Contains("\nUpgrateWindow\n") && !g.Screen.Contains("ConfirmBtm hidden"), 4), g.Screen);
+			g.Do("click ConfirmBtm");
+			Assert.DoesNotContain("\nUpgrateWindow\n", g.Screen);
+		}
+		server.Stop();
+	}
 }

@@ -74,6 +74,11 @@ public class TutorialTests
 			Go(g, 28, "click Compound");
 			Go(g, 29, "click ConfirmBtm");
 			Assert.False(NewPlayerTeach.Instance.IsInTeach());
+			g.Do("click HomePageBtm3");
+			g.Step(1, false);
+			g.Do("click StartBtm");
+			Assert.True(g.Until(() => g.Screen.Contains("\nInfoChangeWindow\n"), 3, false), g.Screen);
+			Assert.Contains("coins ", g.Screen);
 		}
 		server.Stop();
 	}
