@@ -99,7 +99,9 @@ public static class Scene {
 		// The tutorial's overlay: a tap on it answers the steps that wait for a tap.
 		Add<NewPlayerTeach>("NewPlayerTeach", ui.FindChild("PanelRoot")).gameObject.AddComponent<BoxCollider>();
 		self.NoNet = Prefab("NoNetWindow");
-		Go("NoNet", self.NoNet);
+		GameObject noNet = Go("NoNet", self.NoNet);
+		noNet.AddComponent<UIAnchor>();
+		noNet.AddComponent<UISprite>();
 		self.NoNet.AddComponent<UIAnchor>();
 		self.NoNet.AddComponent<UIStretch>();
 		GameObject game = Game.Current.gameObject;

@@ -2,7 +2,8 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// J8 and J9: a pack bought with coins in the shop, its bag and cards opened; a pack too dear.
+/// J8 and J9: a pack bought with coins in the shop, its bag and cards opened; a pack too dear or
+/// tapped with no connection.
 /// </summary>
 public class ShopTests
 {
@@ -53,6 +54,14 @@ public class ShopTests
 			Assert.Equal(10, ActiveStore.ASModel<UserInfo>.Repository.Single(e => e.UID == 0).diamond);
 			Assert.Equal(owned, Owned());
 			Assert.NotEqual(scroll, Shop.Current.ShopList.transform.localPosition.y);
+			g.Server.Stop();
+			Assert.True(g.Until(() => !Skynet.ServiceRef<GameNetService>().GameServerConnected, 5));
+			g.Do("click pack_01");
+			Assert.NotNull(UnityEngine.GameObject.Find("NoNetWindow(Clone)"));
+			g.Step(1.5f);
+			Assert.Null(UnityEngine.GameObject.Find("NoNetWindow(Clone)"));
+			Assert.Contains("coins 1000, diamonds 10", g.Screen);
+			Assert.DoesNotContain("Exception", g.Log.ToString());
 		}
 	}
 }
