@@ -22,25 +22,18 @@ public class SkynetCoreTests {
 
 	SkynetCore Connect(int port){
 		Host.Reset();
-		return NewCore(port, () => connected = true, () => failed = true);
-	}
-
-	/// <summary>
-	/// A SkynetCore with its receiver and sender, pumped every frame, connecting to port.
-	/// </summary>
-	internal static SkynetCore NewCore(int port, Action onConnected, Action onFailed){
 		GameObject go = new GameObject("net");
 		SkynetCore core = go.AddComponent<SkynetCore>();
 		core.receiver = go.AddComponent<SkynetReceiver>();
 		core.sender = go.AddComponent<SkynetSender>();
 		go.AddComponent<Pump>().core = core;
 		core.Init();
-		core.Connect("127.0.0.1", port, onConnected, onFailed);
+		core.Connect("127.0.0.1", port, () => connected = true, () => failed = true);
 		return core;
 	}
 
-	internal static void StepUntil(Func<bool> done, int frames = 300){
-		for(int i = 0; i < frames && !done(); i++){
+	static void StepUntil(Func<bool> done){
+		for(int i = 0; i < 300 && !done(); i++){
 			Thread.Sleep(10);
 			Host.Step(0.02f);
 		}
