@@ -196,12 +196,7 @@ public class NewPlayerTeach : MonoBehaviour {
 	public void SelectItem(){ if(!Pass(24)) Pass(26); }
 	public void UpGrateGate(){ Pass(25); }
 	public void UpGrate(){ Pass(27); }
-	public void UpGrateOK(){
-		if(!Pass(28)){
-			UpgrateWindow.Current.ConfirmBtm.Deactivate();
-			ViewSwitcher.GetSwitcher("Change").SwitchToPrev();
-		}
-	}
+	public void UpGrateOK(){ Pass(28); }
 
 	// The right swipe, a turned card, ToCloth and the wardrobe's slide need no step of their own:
 	// the result that follows each moves the tutorial on, and it shows no hint of its own.

@@ -88,7 +88,7 @@ public class UpgrateWindow : View {
 	}
 	
 	public void Confirm(){
-		if(NewPlayerTeach.Instance.IsInTeach()){
+		if(NewPlayerTeach.Instance.IsInTeach() && NewPlayerTeach.Instance.GetStep() == 28){
 			NewPlayerTeach.Instance.UpGrateOK();
 		}else{
 			ConfirmBtm.Deactivate();
