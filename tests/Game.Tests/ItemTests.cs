@@ -14,7 +14,8 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// Wins coat_02 and three coat_32 as the wheel gives items, wears coat_02 (the last of the coat
+	/// Wins coat_02 and three coat_32 as the wheel gives items; with nothing selected the upgrade
+	/// button is hidden; wears coat_02 (the last of the coat
 	/// tab, which lists the higher rank first), opens its upgrade, picks the three and upgrades.
 	/// </summary>
 	static void WearAndUpgrade(TestGame g)
@@ -22,6 +23,8 @@ public class ItemTests
 		foreach (int id in new[] { 121002, 124032, 124032, 124032 })
 			LotteryContext.Instance.WheelLucky(StaticStore<ItemInfo>.Load().Infos.Single(e => e.id == id), 1, "Spin");
 		g.Do("click HomePageBtm4");
+		g.Do("click ChangeCompound");
+		Assert.Contains("no active object ChangeCompound", g.Log.ToString());
 		g.Do("click coat");
 		Assert.True(g.Until(() => g.Screen.Contains("Label: coat_02\n"), 2), g.Screen);
 		g.Do("click thing4");
