@@ -73,7 +73,14 @@ namespace ActiveStore
                 // keeps pointing at this instance.
                 T old = Repository.Where(e => e.UID == UID).FirstOrDefault();
                 int index = Repository.ToList().IndexOf(old);
-                Repository[index] = t;
+                if (index < 0)
+                {
+                    Repository.Add(t);
+                }
+                else
+                {
+                    Repository[index] = t;
+                }
             }
             // The write happens after the in-memory update, so the saved count already includes a
             // newly added UID.
