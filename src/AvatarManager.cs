@@ -251,8 +251,8 @@ public class AvatarManager : MonoBehaviour {
             var currRel = rob[i].relation.Split(',');
             for (var j = 0; j < currRel.Length; j++)
             {
-                // This is a substring test, so the token "1" also matches "11".
-                if (conflict.Contains(currRel[j]))
+                // Whole tokens are compared, so the token "1" does not match "11"; empty tokens never match.
+                if (currRel[j] != string.Empty && conflict.Split(',').Contains(currRel[j]))
                 {
                     flag = true;
                     break;
