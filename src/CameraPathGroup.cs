@@ -105,8 +105,8 @@ public class CameraPathGroup : MonoBehaviour {
 	
 	public void Play (System.Action ac)
 	{
-		// A second Play while playing is ignored and keeps the first callback.
-		if (playing)
+		// A second Play while either direction is running is ignored and keeps the first callback.
+		if (playing || backwardplay)
 			return;
 		
 		// Re-reads the child points so edits to them take effect.
@@ -153,6 +153,12 @@ public class CameraPathGroup : MonoBehaviour {
 		Walker.transform.eulerAngles = points [points.Count - 1].transform.eulerAngles;
 		
 		SetMove = ac;
+		
+		if (HaveRotationSpin) {
+			StartRotation = points [0].transform.rotation;
+			EndRotation = points [points.Count - 1].transform.rotation;
+			disRot = points[points.Count - 1].transform.eulerAngles - points[0].transform.eulerAngles;
+		}
 		
 		backwardplay = true;
 		
