@@ -1200,7 +1200,14 @@ public class GameNetManager : MonoBehaviour
         core.sender.Send<Protocol.cancel_match>(request, (Sproto.SprotoTypeBase rpcRsp) => {
             _.Log("cancel match callback");
             var rsp = rpcRsp as SprotoType.cancel_match.response;
-            changeState(GameNetState.MatchCanceled);
+            if (rsp.ok)
+            {
+                changeState(GameNetState.MatchCanceled);
+            }
+            else
+            {
+                changeState(GameNetState.MatchCancelFailed);
+            }
 
             if (gameNetState == GameNetState.MatchCanceled)
             {
