@@ -83,7 +83,9 @@ namespace Json.Doodle
                 IDictionary containerDic = Activator.CreateInstance(targetType) as IDictionary;
                 foreach (var key in dic.Keys)
                 {
-                    containerDic[key] = translateProperties(targetType.GetGenericArguments()[1], dic[key] );
+                    Type valueType = targetType.GetGenericArguments()[1];
+                    object value = translateProperties(valueType, dic[key] );
+                    containerDic[key] = ConverterUtils.IsList(valueType) ? ConverterUtils.ConvertList(value, valueType) : value;
                 }
                 return containerDic;
             }
@@ -113,7 +115,7 @@ namespace Json.Doodle
                     oo = translateProperties(props[j].PropertyType, oo);
                     // ChangeType coerces primitives whose JSON form differs from the declared
                     // type, e.g. a parsed number into an int property.
-                    oo = Convert.ChangeType(oo, props[j].PropertyType);
+                    oo = ConverterUtils.IsList(props[j].PropertyType) ? ConverterUtils.ConvertList(oo, props[j].PropertyType) : Convert.ChangeType(oo, props[j].PropertyType);
                     props[j].SetValue(instance, oo, null);
                 }
                 else
@@ -150,7 +152,9 @@ namespace Json.Doodle
                 IDictionary containerDic = Activator.CreateInstance(targetType) as IDictionary;
                 foreach (var key in dic.Keys)
                 {
-                    containerDic[key] = translateFields(targetType.GetGenericArguments()[1], dic[key] );
+                    Type valueType = targetType.GetGenericArguments()[1];
+                    object value = translateFields(valueType, dic[key] );
+                    containerDic[key] = ConverterUtils.IsList(valueType) ? ConverterUtils.ConvertList(value, valueType) : value;
                 }
                 return containerDic;
             }
@@ -174,7 +178,7 @@ namespace Json.Doodle
                 {
                     object oo = d[props[j].Name];
                     oo = translateFields(props[j].FieldType, oo);
-                    oo = Convert.ChangeType(oo, props[j].FieldType);
+                    oo = ConverterUtils.IsList(props[j].FieldType) ? ConverterUtils.ConvertList(oo, props[j].FieldType) : Convert.ChangeType(oo, props[j].FieldType);
                     props[j].SetValue(instance, oo);
                 }
                 else
