@@ -83,9 +83,9 @@ namespace Json.Doodle
             PropertyInfo[] props = obj.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
             for (int j = 0; j < props.Length; j++)
             {
-                // The property value is stored as returned by GetValue, without a further
-                // translateProperties pass.
-                newDic[props[j].Name] = props[j].GetValue(obj, null);
+                // The property value is passed through translateProperties; null is kept as is.
+                object value = props[j].GetValue(obj, null);
+                newDic[props[j].Name] = value == null ? null : translateProperties(value);
             }
 
             return newDic;
@@ -129,8 +129,9 @@ namespace Json.Doodle
             FieldInfo[] props = obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public);
             for (int j = 0; j < props.Length; j++)
             {
-                // The field value is stored as read, without a further translateFields pass.
-                newDic[props[j].Name] = props[j].GetValue(obj);
+                // The field value is passed through translateFields; null is kept as is.
+                object value = props[j].GetValue(obj);
+                newDic[props[j].Name] = value == null ? null : translateFields(value);
             }
 
             return newDic;
