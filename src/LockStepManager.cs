@@ -80,14 +80,14 @@ public class LockStepManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Spreads a long look-ahead over frames, one unit of time per frame. For t = 3, i takes 1 and
-    /// 2, so two one-unit simulations run.
+    /// Spreads a long look-ahead over frames, one more unit of time per frame. For t = 3, i takes 1
+    /// and 2, so simulations of one and then two units run.
     /// </summary>
     IEnumerator simulateBody(Fix32 t, Func<Manifold, bool> finish, Action<HashSet<Manifold>> cbfinish) {
         Fix32 i = 1;
         HashSet<Manifold> ret = new HashSet<Manifold>();
         while (i < t) {
-            HashSet<Manifold> hs = Simulate(1, finish);
+            HashSet<Manifold> hs = Simulate(i, finish);
             ret.UnionWith(hs);
             bool b = false;
             foreach (Manifold m in hs) {
