@@ -211,13 +211,13 @@ namespace Locksync
             var sin = FixedMath.Div(Cross(va, vb).Magnitude(), FixedMath.Mul(va.Magnitude(), vb.Magnitude()));
             var cos = FixedMath.Div(Dot(va, vb), FixedMath.Mul(va.Magnitude(), vb.Magnitude()));
 
-            // Adjusts the atan result by 180 degrees depending on the signs of cos and sin.
+            // Atan2 already resolves the quadrant from the signs of cos and sin.
             if (cos > 0L)
                 return AtanDegrees(sin, cos);
             if (cos < 0L && sin >= 0L)
-                return AtanDegrees(sin, cos) + FixedMath.Create(180L);
+                return AtanDegrees(sin, cos);
             if (cos < 0L && sin < 0L)
-                return AtanDegrees(sin, cos) - FixedMath.Create(180L);
+                return AtanDegrees(sin, cos);
             if (cos == 0L && sin > 0L)
                 return FixedMath.Create(90L);
             if (cos == 0L && sin < 0L)
