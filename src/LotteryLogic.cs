@@ -83,6 +83,10 @@ public class LotteryLogic : MonoBehaviour
         }
         // Rows in P may still be nested pack keys, so resolving them can recurse through RAndom.
         HandlePackThings(P);
+        if (!End)
+        {
+            EndLottery();
+        }
     }
     //若为实物，直接保存数值，若不为实物，查询关键字，记录相同关键字的数量
     public void HandlePackThings(List<RewardPart> need)
@@ -174,7 +178,7 @@ public class LotteryLogic : MonoBehaviour
         {
             HandlePackThings(RConformItem);
         }
-        if (RNoConformItem.Count!=0)
+        if (RNoConformItem.Count!=0 && !End)
         {
             HandlePackThings(RNoConformItem);
         }
