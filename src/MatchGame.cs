@@ -479,6 +479,8 @@ public class MatchGame : View
         LeftCoin.GetComponent<UIAnchor>().enabled = true;
         RightCoin.GetComponent<UIAnchor>().relativeOffset.x = 0.22f;
         RightCoin.GetComponent<UIAnchor>().enabled = true;
+        LeftCoin.GetComponent<UIWidget>().alpha = 1f;
+        RightCoin.GetComponent<UIWidget>().alpha = 1f;
         TotalCoin.GetComponent<UIWidget>().alpha = 0f;
         shine.GetComponent<UIWidget>().alpha = 0f;
     }
