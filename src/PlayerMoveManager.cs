@@ -94,11 +94,13 @@ public class PlayerMoveManager : MonoBehaviour {
 	}
 
 	bool stopCurrentAnim;
+	int stopCount;
 	/// <summary>
 	/// Ends the running move on its next frame; the flag is cleared when the next move starts.
 	/// </summary>
 	public void StopCurrentAnim(){
 		stopCurrentAnim = true;
+		stopCount++;
 	}
 	//role mainplayer or remoteplayer
 	//name clipname
@@ -158,13 +160,14 @@ public class PlayerMoveManager : MonoBehaviour {
 		go.animation[name].speed = speed.Invoke();
 		go.animation.Play(name);
 		
+		int stopAtStart = stopCount;
 		stopCurrentAnim = false;
 		Vector3 begin = Vector3.zero;
 		if(tr){
 			begin = tr.localPosition;
 		}
 		while(true){
-			if(go.animation.IsPlaying(name) == false || stopCurrentAnim){
+			if(go.animation.IsPlaying(name) == false || stopCurrentAnim || stopCount != stopAtStart){
 				break;
 			}
 			// Only the driver's local x is copied, along the player's right axis, and the sign is
