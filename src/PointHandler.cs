@@ -19,6 +19,6 @@ public class PointHandler : MonoBehaviour
         transform.localEulerAngles = new Vector3(0, angle, 0);
         // The object sits distance away from its parent's origin, along its own forward axis after
         // turning by angle about y.
-        transform.localPosition = transform.forward * distance;
+        transform.localPosition = transform.localRotation * Vector3.forward * distance;
     }
 }
