@@ -85,7 +85,7 @@ public class Rank : View
 				{
 					RankItem.ItemAmount = 0;	
 				}else{
-					RankItem.ItemAmount = RankNum;
+					RankItem.ItemAmount = Math.Min(RankNum, PlayerRank.Count);
 				}
 
 				SetContent();
@@ -123,7 +123,7 @@ public class Rank : View
 
 		Skynet.From<UIService>().To<GameContextService>(s=>s.GetRankList(ranks=>
 		                                                                 {
-			RankItem.ItemAmount = RankNum;
+			RankItem.ItemAmount = Math.Min(RankNum, ranks.Count);
 			PlayerRank.Clear();
 			ranks.ForEach(e=>{PlayerRank.Add(e);});
 			SetContent();
@@ -177,7 +177,7 @@ public class Rank : View
 		count = Ranks.Count();
 
 		RankItem.ScrollToTop ();
-		for (int i = 0; i < Ranks.Count(); i++) {
+		for (int i = 0; i < Math.Min(Ranks.Count(), PlayerRank.Count); i++) {
 			Ranks[i].SetContent(i+1,PlayerRank[i]);
 		}
 	}
