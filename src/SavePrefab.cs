@@ -67,7 +67,7 @@ public class SavePrefab : MonoBehaviour {
 				
 				if(name == "elbowpadR")
 				nnn = "elbowpadL_0"+BeginNum;
-				else
+				else if(name != "armbandR")
 				nnn = name + "_0"+BeginNum;
 				
 			}else{
@@ -79,7 +79,7 @@ public class SavePrefab : MonoBehaviour {
 				
 				if(name == "elbowpadR")
 				nnn = "elbowpadL_"+BeginNum;
-				else
+				else if(name != "armbandR")
 				nnn = name + "_"+BeginNum;
 			}
 			
