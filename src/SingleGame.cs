@@ -80,6 +80,8 @@ public class SingleGame : MonoBehaviour
     public IEnumerator LateEnd()
     {
         yield return new WaitForSeconds(3);
+        if (SingleGameEnd)
+            yield break;
         GameOver();
         _JudgeCompleted();
     }
@@ -790,16 +792,16 @@ public class SingleGame : MonoBehaviour
     }
 
     /// <summary>
-    /// With 5 or fewer matches in mode 0, the win rate is taken as 0.5. Otherwise it is wins over
-    /// matches; for example, 7 of 10 is 0.7, which gives level 5. The mode is then added and the
-    /// result is capped at 6.
+    /// With 5 or fewer matches in mode 0, or no matches at all, the win rate is taken as 0.5.
+    /// Otherwise it is wins over matches; for example, 7 of 10 is 0.7, which gives level 5. The
+    /// mode is then added and the result is capped at 6.
     /// </summary>
     public void AILevel()
     {
         var userinfo = ActiveStore.ASModel<UserInfo>.Repository.Where(e => e.UID == 0).FirstOrDefault();
         float win_rate = 0f;
         var mode = OneOneMode.Current.getMode();
-        if(userinfo.shoot_matchs + userinfo.battle_matchs <= 5 && mode == 0)
+        if((userinfo.shoot_matchs + userinfo.battle_matchs <= 5 && mode == 0) || userinfo.shoot_matchs + userinfo.battle_matchs == 0)
         {
             win_rate = 0.5f;
         }else
