@@ -69,8 +69,15 @@ public class SkinnedMeshCombine : MonoBehaviour {
 
             // UVList and m_IsHaveMainTex get one entry per part in the same order, and the UV
             // remap walks both together.
-            c.UVList.Add( smr.sharedMesh.uv );
-            c.m_uvCount += smr.sharedMesh.uv.Length;
+            // Each submesh entry carries the full vertex set, so the part's UVs repeat once per
+            // submesh.
+            Vector2[] partUv = smr.sharedMesh.uv;
+            Vector2[] repeatedUv = new Vector2[partUv.Length * smr.sharedMesh.subMeshCount];
+            for ( int sub = 0; sub < smr.sharedMesh.subMeshCount; sub++ ) {
+                Array.Copy( partUv, 0, repeatedUv, sub * partUv.Length, partUv.Length );
+            }
+            c.UVList.Add( repeatedUv );
+            c.m_uvCount += repeatedUv.Length;
 
             if ( !SkinMeshName.Contains( key_name ) ) {
                 SkinMeshName.Add( key_name );
