@@ -45,6 +45,8 @@ namespace UReact
 				public ViewAnimation HoverColorAnimation;
 				public ViewAnimation PressedColorAnimation;
 				public string Goto;
+				private Color _bgColorNormal;
+				private bool _bgColorOverridden;
 				
 				public Button()
 				{
@@ -72,20 +74,24 @@ namespace UReact
 				/// </summary>
 				public override void UpdateBehavior()
 				{
+					if (!_bgColorOverridden)
+					{
+						_bgColorNormal = this.BgColor;
+					}
 					if (Disabled)
 					{
+						_bgColorOverridden = true;
 						this.SetValue(() => this.BgColor, this.DisabledColor);
 					}
-					else if (IsToggleButton)
+					else if (IsToggleButton && ToggleValue)
 					{
-						if (ToggleValue)
-						{
-							this.SetValue(() => this.BgColor, this.PressedColor);
-						}
-						else
-						{
-							this.SetValue(() => this.BgColor, this.BgColor);
-						}
+						_bgColorOverridden = true;
+						this.SetValue(() => this.BgColor, this.PressedColor);
+					}
+					else if (_bgColorOverridden)
+					{
+						_bgColorOverridden = false;
+						this.SetValue(() => this.BgColor, _bgColorNormal);
 					}
 					base.UpdateBehavior();
 				}
