@@ -57,7 +57,8 @@ namespace UReact
             uiPanel.clipping = UIDrawCall.Clipping.SoftClip;
             // Draws one depth above the panel that FindInParents returns, so the clipped list
             // renders over it.
-            uiPanel.depth = NGUITools.FindInParents<UIPanel>(gameObject).depth + 1;
+            UIPanel parentPanel = transform.parent != null ? NGUITools.FindInParents<UIPanel>(transform.parent.gameObject) : null;
+            if (parentPanel != null) uiPanel.depth = parentPanel.depth + 1;
             uiScrollView.movement = Movement;
             uiScrollView.iOSDragEmulation = false;
             uiScrollView.disableDragIfFits = true;
