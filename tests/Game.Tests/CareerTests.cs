@@ -3,7 +3,7 @@ using Xunit;
 using GameServer = server::GameServer.Server;
 
 /// <summary>
-/// J3: career levels from Tail's career tab, played with swipes against their task (and robot).
+/// Career levels from Tail's career tab, played with swipes against their task (and robot).
 /// </summary>
 public class CareerTests
 {

@@ -5,7 +5,7 @@ using Xunit;
 using GameServer = server::GameServer.Server;
 
 /// <summary>
-/// J6: the Game view's swipes, double tap and tap in a battle against the server's robot. The
+/// The Game view's swipes, double tap and tap in a battle against the server's robot. The
 /// test holds the robot's AI and plays its side through FrameService, as the AI would.
 /// </summary>
 public class ControlsTests

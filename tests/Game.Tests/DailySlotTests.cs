@@ -5,7 +5,7 @@ using Xunit;
 using GameServer = server::GameServer.Server;
 
 /// <summary>
-/// J14: the daily slot from MainPage, its reward shown in Lottery.
+/// The daily slot from MainPage, its reward shown in Lottery.
 /// </summary>
 public class DailySlotTests
 {

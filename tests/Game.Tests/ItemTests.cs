@@ -4,7 +4,7 @@ using Xunit;
 using GameServer = server::GameServer.Server;
 
 /// <summary>
-/// J12: the wardrobe (Tail's ClothClick → Item): wearing a coat and upgrading it with three others.
+/// The wardrobe (Tail's ClothClick → Item): wearing a coat and upgrading it with three others.
 /// </summary>
 public class ItemTests
 {

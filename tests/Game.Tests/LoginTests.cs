@@ -5,7 +5,7 @@ using Xunit;
 using GameServer = server::GameServer.Server;
 
 /// <summary>
-/// J1: the scene the start builds reaches MainPage with no exception, logs in, shows the account,
+/// The scene the start builds reaches MainPage with no exception, logs in, shows the account,
 /// keeps the link and logs in again after the server comes back.
 /// </summary>
 public class LoginTests

@@ -4,7 +4,7 @@ using Xunit;
 using GameServer = server::GameServer.Server;
 
 /// <summary>
-/// J5: OneOneMode's match against the server's robot pays the fee, plays on the server's frames
+/// OneOneMode's match against the server's robot pays the fee, plays on the server's frames
 /// and shows the cups in GameResult; a cancel while waiting goes back, and too few coins are refused.
 /// </summary>
 public class MatchTests

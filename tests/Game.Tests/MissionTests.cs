@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// J15: daily missions counted from the start, a completed one paid, the 20 DP pack opened; the
+/// Daily missions counted from the start, a completed one paid, the 20 DP pack opened; the
 /// new day's reset.
 /// </summary>
 public class MissionTests

@@ -4,7 +4,7 @@ using Xunit;
 using GameServer = server::GameServer.Server;
 
 /// <summary>
-/// J17: after the tutorial the first StartGame opens InfoChangeWindow; the name and nation chosen
+/// After the tutorial the first StartGame opens InfoChangeWindow; the name and nation chosen
 /// there are kept locally and on the server.
 /// </summary>
 public class NameNationTests

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J19: tabs, Head's shop shortcuts, more games, the back key, GameExit, and Rate after the first
+/// Tabs, Head's shop shortcuts, more games, the back key, GameExit, and Rate after the first
 /// win, for a player past the tutorial.
 /// </summary>
 public class NavigationTests

@@ -3,7 +3,7 @@ using com.unity3d.player;
 using Xunit;
 
 /// <summary>
-/// J11: the main page's sale opens the offers with their time left; buying asks the store, and an
+/// The main page's sale opens the offers with their time left; buying asks the store, and an
 /// offer the store marks paid credits both currencies and is bought.
 /// </summary>
 public class OfferTests

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J7: Back or the back key pauses a local game (time stops) and offers Quit over an online one;
+/// Back or the back key pauses a local game (time stops) and offers Quit over an online one;
 /// Resume, Retry and Yes, and the server scoring an online quit as a loss.
 /// </summary>
 public class PauseTests

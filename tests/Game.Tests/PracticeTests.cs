@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// J2: Head's Setting, then Settings' Practice: a swipe shoots through SendSlide, sendSlideLoop,
+/// Head's Setting, then Settings' Practice: a swipe shoots through SendSlide, sendSlideLoop,
 /// LocalService and the Shooter machine, the physics judges it and Game's goals change.
 /// </summary>
 public class PracticeTests

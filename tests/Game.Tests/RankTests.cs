@@ -4,7 +4,7 @@ using Xunit;
 using GameServer = server::GameServer.Server;
 
 /// <summary>
-/// J16: MainPage's rank button lists the server's accounts by cups with the player's place; a row
+/// MainPage's rank button lists the server's accounts by cups with the player's place; a row
 /// opens that player's profile, the name button the player's own.
 /// </summary>
 public class RankTests

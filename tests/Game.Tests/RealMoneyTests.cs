@@ -5,7 +5,7 @@ using Xunit;
 using GameServer = server::GameServer.Server;
 
 /// <summary>
-/// J10: a coin pack asks the store, which charges nothing; one the store marks paid is credited
+/// A coin pack asks the store, which charges nothing; one the store marks paid is credited
 /// once and consumed, and one left unconsumed is credited at the next login.
 /// </summary>
 public class RealMoneyTests

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J18: Head's Setting opens Settings, whose switches silence music and sound, saved in GameData
+/// Head's Setting opens Settings, whose switches silence music and sound, saved in GameData
 /// and kept after a restart.
 /// </summary>
 public class SettingsTests

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// J8 and J9: a pack bought with coins in the shop, its bag and cards opened; a pack too dear or
+/// A pack bought with coins in the shop, its bag and cards opened; a pack too dear or
 /// tapped with no connection.
 /// </summary>
 public class ShopTests

@@ -4,7 +4,7 @@ using Xunit;
 using GameServer = server::GameServer.Server;
 
 /// <summary>
-/// J13: the daily sign-in shown after login to a player past the tutorial.
+/// The daily sign-in shown after login to a player past the tutorial.
 /// </summary>
 public class SignInTests
 {

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J20: the project's own test tools, run as a developer would call them.
+/// The project's own test tools, run as a developer would call them.
 /// </summary>
 public class ToolTests
 {

@@ -3,7 +3,7 @@ using Xunit;
 using GameServer = server::GameServer.Server;
 
 /// <summary>
-/// J4: the tutorial from a new player's first StartGame, step by step on the expected swipes and
+/// The tutorial from a new player's first StartGame, step by step on the expected swipes and
 /// taps (kept in GameData.TeachStep) to its end.
 /// </summary>
 public class TutorialTests
