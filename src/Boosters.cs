@@ -132,8 +132,8 @@ public class Boosters : View {
 				ViewSwitcher.GetSwitcher("Change").SwitchTo("Boosters", true,true);
 				// Drops the first five characters of the pack id to get the name LotteryContext
 				// expects, so pack ids must be at least five characters long.
-				string ssssss = PackKind.Remove(0,5);
-				LotteryContext.Instance.SetInView(ssssss, true);
+				string bag = PackKind.Remove(0,5);
+				LotteryContext.Instance.SetInView(bag, true);
 				Head.Current.hide();
 				LotteryLogic.Instance.PackLottery(PackKind);
 				Skynet.From<UIService>().To<DailyDataService>(sss => sss._OpenBag());
