@@ -150,7 +150,7 @@ public class GameContext : MonoBehaviour
         return CurrentUserRole;
     }
 
-    public void SaveCurrentUserRole ()
+    public void SaveCurrentUserInfo ()
     {
         // Deletes the stored record, then saves the one in memory, so only one profile stays
         // stored.

@@ -1456,7 +1456,7 @@ public class GameContextService : SkynetService {
 					user u = msg.Args [0] as user;
 					gc.CurrentUserInfo = UserInfo.From (u);
 				}
-				gc.SaveCurrentUserRole ();
+				gc.SaveCurrentUserInfo ();
 				send ("UIService", "UserInfoUpdate", gc.CurrentUserInfo);
 				To<DailyDataService>(s=>s._Login());
 				To<UIService>(s=>s.UpdateUserNameNation(gc.CurrentUserInfo));
@@ -1472,7 +1472,7 @@ public class GameContextService : SkynetService {
 					user u = msg.Args [0] as user;
 					gc.CurrentUserInfo = UserInfo.From (u);
 				}
-				gc.SaveCurrentUserRole ();
+				gc.SaveCurrentUserInfo ();
 				send ("UIService", "UserInfoUpdate", gc.CurrentUserInfo);
 				break;
 			case "OnAddCurrencySucceed":
@@ -1481,7 +1481,7 @@ public class GameContextService : SkynetService {
 					string skuid = msg.Args [1] as string;
 					gc.CurrentUserInfo = UserInfo.From (u);
 					To<UIService>(s=>s.UpdateUser(gc.CurrentUserInfo));
-					gc.SaveCurrentUserRole();
+					gc.SaveCurrentUserInfo();
 					// After the server credits the account, the store purchase is marked as
 					// consumed so it can be bought again. Failures are only logged, since the
 					// account has already been updated.
@@ -1500,7 +1500,7 @@ public class GameContextService : SkynetService {
 					string skuid = msg.Args [1] as string;
 					gc.CurrentUserInfo = UserInfo.From (u);
 					To<UIService>(s=>s.UpdateUser(gc.CurrentUserInfo));
-					gc.SaveCurrentUserRole();
+					gc.SaveCurrentUserInfo();
 					try {
 						if(!string.IsNullOrEmpty(skuid)) {
 							AndroidJavaManager.ComsumedPurchase(skuid);
@@ -1541,7 +1541,7 @@ public class GameContextService : SkynetService {
 					
 					gc.CurrentUserInfo = user;
 				}
-				gc.SaveCurrentUserRole ();
+				gc.SaveCurrentUserInfo ();
 				send ("UIService", "UserInfoUpdate", gc.CurrentUserInfo);
 				break;
 			case "OnSendBattleResult":
@@ -1565,14 +1565,14 @@ public class GameContextService : SkynetService {
 
 					gc.CurrentUserInfo = user;
 				}
-				gc.SaveCurrentUserRole ();
+				gc.SaveCurrentUserInfo ();
 				send ("UIService", "UserInfoUpdate", gc.CurrentUserInfo);
 				break;
 			case "OnSendName":
 				{
 					UserInfo user = (UserInfo) msg.Args [0];
 					gc.CurrentUserInfo = user;
-				}gc.SaveCurrentUserRole ();
+				}gc.SaveCurrentUserInfo ();
 				send ("UIService", "UserInfoUpdate", gc.CurrentUserInfo);
 				To<UIService>(s=>s.WaitServerceConfirm("Name"));
 				break;
@@ -1580,7 +1580,7 @@ public class GameContextService : SkynetService {
 				{
 					UserInfo user = (UserInfo) msg.Args [0];
 					gc.CurrentUserInfo = user;
-				}gc.SaveCurrentUserRole ();
+				}gc.SaveCurrentUserInfo ();
 				send ("UIService", "UserInfoUpdate", gc.CurrentUserInfo);
 				To<UIService>(s=>s.WaitServerceConfirm("Nation"));
 
@@ -1590,7 +1590,7 @@ public class GameContextService : SkynetService {
 					UserInfo user = (UserInfo) msg.Args [0];
 					gc.CurrentUserInfo = user;
 				}
-				gc.SaveCurrentUserRole ();
+				gc.SaveCurrentUserInfo ();
 				send ("UIService", "UserInfoUpdate", gc.CurrentUserInfo);
 				break;
 			case "OnSendPersonData":
@@ -1598,7 +1598,7 @@ public class GameContextService : SkynetService {
 					UserInfo user = (UserInfo) msg.Args[0];
 					gc.CurrentUserInfo = user;
 				}
-				gc.SaveCurrentUserRole();
+				gc.SaveCurrentUserInfo();
 				send ("UIService", "UserInfoUpdate", gc.CurrentUserInfo);
 				break;
 			case "OnSendEmotion":
