@@ -66,7 +66,7 @@ public class BuildCards : MonoBehaviour
             var p = go.AddComponent<TweenPosition>();
             p.from = go.transform.localPosition;
             p.to = new Vector3(p.from.x, p.from.y + 0.02f, p.from.z);
-            p.style = UITweener.UITweenerStyle.PingPong;
+            p.style = UITweener.Style.PingPong;
             p.enabled = false;
             cards.Add(go);
             go.SetActive(false);

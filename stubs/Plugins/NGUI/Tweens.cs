@@ -1,11 +1,11 @@
-// Stands in for NGUI 3.x tweens (UITweener, TweenPosition, TweenScale), with this game's UITweenerStyle name; they keep their settings and animate nothing.
+// Stands in for NGUI 3.x tweens (UITweener, TweenPosition, TweenScale); they keep their settings and animate nothing.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum UITweenerStyle { Once, Loop, PingPong }
+	public enum Style { Once, Loop, PingPong }
 
-	public UITweenerStyle style;
+	public Style style;
 }
 
 public class TweenPosition : UITweener
