@@ -75,4 +75,32 @@ public class CareerTests
 			Assert.True(g.Until(() => g.Screen.Contains("BallAmount = 9\n"), 4, false), g.Screen);
 		}
 	}
+	[Fact]
+	public void ShotLandingAfterTheTimeIsUpJudgesTheLevelOnce()
+	{
+		GameServer server = new GameServer().Start(0);
+		using (TestGame g = new TestGame(server, TestGame.PastTutorial()))
+		{
+			Begin(g, "EnterShoot");
+			SwipeUntil(g, 216, "CareerEndWindow");
+			g.Do("click NextCareer");
+			Assert.True(g.Until(() => g.Screen.Contains("\nCareerBeginWindow\n"), 3), g.Screen);
+			Start(g);
+			for (int i = 0; i < 6 && !g.Screen.Contains("completeness: 1/2"); i++)
+			{
+				g.Do("drag Game 0 216");
+				g.Until(() => g.Screen.Contains("completeness: 1/2"), 4, false);
+			}
+			// The second swish leaves with a second to go and lands in the 3 seconds after the time is up.
+			Assert.True(g.Until(() => g.Screen.Contains("GameCountdown = 00:01"), 60, false), g.Screen);
+			g.Step(0.7f, false);
+			int judged = g.Log.ToString().Split("Success!").Length;
+			g.Do("drag Game 0 216");
+			Assert.True(g.Until(() => g.Screen.Contains("completeness: 2/2"), 4, false), g.Screen);
+			Assert.True(g.Until(() => g.Screen.Contains("\nCareerEndWindow\n"), 10, false), g.Screen);
+			g.Step(3, false);
+			Assert.Equal(judged + 1, g.Log.ToString().Split("Success!").Length);
+		}
+		server.Stop();
+	}
 }
