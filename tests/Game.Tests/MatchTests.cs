@@ -55,4 +55,18 @@ public class MatchTests
 			g.Server.Stop();
 		}
 	}
+	[Fact]
+	public void NewPlayersRobotInTheSecondModeIsOneLevelUp()
+	{
+		using (TestGame g = OnOneOneMode(new GameServer { RobotWait = 0.5, StartCoin = 2000 }.Start(0)))
+		{
+			g.Do("drag OneOneMode -200 0");
+			g.Do("click StartSolo");
+			Assert.True(g.Until(() => Skynet.ServiceRef<GameNetService>().gameNet.gameNetState == GameNetState.GamePlaying, 10), g.Screen);
+			g.Step(1);
+			// No matches played count as half won (level 3); the second mode adds one.
+			Assert.Equal(4, SingleGame.Instance.GetAILevel());
+			g.Server.Stop();
+		}
+	}
 }
