@@ -93,13 +93,12 @@ public class PlayerMoveManager : MonoBehaviour {
 		}
 	}
 
-	bool stopCurrentAnim;
 	int stopCount;
 	/// <summary>
-	/// Ends the running move on its next frame; the flag is cleared when the next move starts.
+	/// Ends every move started before this call on its next frame, also when the next move starts
+	/// in the same frame.
 	/// </summary>
 	public void StopCurrentAnim(){
-		stopCurrentAnim = true;
 		stopCount++;
 	}
 	//role mainplayer or remoteplayer
@@ -161,13 +160,12 @@ public class PlayerMoveManager : MonoBehaviour {
 		go.animation.Play(name);
 		
 		int stopAtStart = stopCount;
-		stopCurrentAnim = false;
 		Vector3 begin = Vector3.zero;
 		if(tr){
 			begin = tr.localPosition;
 		}
 		while(true){
-			if(go.animation.IsPlaying(name) == false || stopCurrentAnim || stopCount != stopAtStart){
+			if(go.animation.IsPlaying(name) == false || stopCount != stopAtStart){
 				break;
 			}
 			// Only the driver's local x is copied, along the player's right axis, and the sign is
