@@ -10,16 +10,16 @@ namespace Json.Doodle
     {
         /// <summary>
         /// Converts a generic JSON structure (nested lists, string-keyed dictionaries, primitives)
-        /// into an instance of T. The JsonPort attribute is looked up on the runtime type of
-        /// source, and the first one found decides whether fields or properties are written.
-        /// Without the attribute, properties are used.
+        /// into an instance of T. The JsonPort attribute is looked up on T, and the first one found
+        /// decides whether fields or properties are written. Without the attribute, properties are
+        /// used.
         /// </summary>
         public static T FromJsonStructureToObject<T>(this object source)
         {
             if (source == null)
                 ThrowExceptionWhenSourceArgumentIsNull();
 
-            object[] customAttrs = source.GetType().GetCustomAttributes(typeof(JsonPort), true);
+            object[] customAttrs = typeof(T).GetCustomAttributes(typeof(JsonPort), true);
             object dest = null;
 
             if (customAttrs != null && customAttrs.Length > 0)
