@@ -95,9 +95,11 @@ namespace ActiveStore
                 return;
             }
             T t = self();
-            // This reloads into a local only; the deserialized object is assigned to t, and this
-            // instance's fields are left unchanged.
+            // Get hands back a new deserialized object, whose stored properties are copied onto
+            // this instance.
             store.Get(ref t);
+            foreach (var p in typeof(T).GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+                if (p.CanWrite) p.SetValue(this, p.GetValue(t, null), null);
         }
     
         public override string ToString ()
