@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using ActiveStore;
+using Json.Doodle;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,28 @@ public class ActiveStoreTests
 		Assert.NotSame(saved, pulled);
 		foreach (PropertyInfo p in typeof(GameData).GetProperties(BindingFlags.Instance | BindingFlags.Public))
 			Assert.Equal(p.GetValue(saved), p.GetValue(pulled));
+	}
+
+	[Fact]
+	public void PullBringsTheSavedValuesBackIntoTheModel()
+	{
+		var data = new GameData { SignInTimes = 3 };
+		data.Save();
+		data.SignInTimes = 5;
+		data.Pull();
+		Assert.Equal(3, data.SignInTimes);
+	}
+
+	[JsonPort]
+	public class Marked
+	{
+		public int Count;
+	}
+
+	[Fact]
+	public void TypeMarkedForFieldsIsReadBackByItsFields()
+	{
+		Assert.Equal(3, JsonConverter.Deserialize<Marked>(JsonConverter.Serialize(new Marked { Count = 3 })).Count);
 	}
 
 	[Fact]
