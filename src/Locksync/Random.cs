@@ -8,8 +8,7 @@ namespace Locksync
 	    static public long Range(long seed, long min, long max)
 	    {
 		    var num = max - min;
-		    // seed / 100 truncates before the multiply, so seed 250 scales num by 2.
-		    return min + FixedMath.Round(num * (seed / 100L));
+		    return min + FixedMath.Round(num * seed / 100L);
 	    }
     }
 }
