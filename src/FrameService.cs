@@ -122,7 +122,8 @@ public class FrameService : SkynetService
 	}
 
 	/// <summary>
-	/// This calls StartMainLoop, so it does not stop the loop.
+	/// This calls StartMainLoop: the loop starts over and waits for a frame 0, which comes only when
+	/// the next game's frames begin, so no more frames of the current game run.
 	/// </summary>
 	public IEnumerator StopMainLoop ()
 	{	
